@@ -1,0 +1,110 @@
+using System;
+using AutoMapper;
+using PribeVik.Application.Crm.Services.Customers.Dtos;
+using PribeVik.Domain.Entities.Crm;
+
+namespace PribeVik.Application.Crm.Mappings;
+
+/// <summary>
+/// Registers AutoMapper maps between stored CRM records and request/response DTOs; maps without
+/// ForMember rely on same-named members on both sides.
+/// </summary>
+public class CustomerMappingProfile : Profile
+{
+    public CustomerMappingProfile()
+    {
+        // ========== Lead ==========
+        CreateMap<Application.Crm.Services.Leads.Dtos.CreateLeadReqDto, Domain.Entities.Crm.Lead>();
+        // Update DTOs map onto an existing Lead the same way as create, so every matching member
+        // of the DTO is copied over, including null values.
+        CreateMap<Application.Crm.Services.Leads.Dtos.UpdateLeadReqDto, Domain.Entities.Crm.Lead>();
+        CreateMap<Domain.Entities.Crm.Lead, Application.Crm.Services.Leads.Dtos.CreateLeadResDto>();
+        CreateMap<Domain.Entities.Crm.Lead, Application.Crm.Services.Leads.Dtos.GetLeadResDto>();
+        CreateMap<Domain.Entities.Crm.Lead, Application.Crm.Services.Leads.Dtos.GetLeadListResDto>();
+
+        // ========== Pipeline ==========
+        CreateMap<Application.Crm.Services.Pipelines.Dtos.CreatePipelineReqDto, Domain.Entities.Crm.Pipeline>();
+        CreateMap<Application.Crm.Services.Pipelines.Dtos.UpdatePipelineReqDto, Domain.Entities.Crm.Pipeline>();
+        CreateMap<Domain.Entities.Crm.Pipeline, Application.Crm.Services.Pipelines.Dtos.CreatePipelineResDto>();
+        CreateMap<Domain.Entities.Crm.Pipeline, Application.Crm.Services.Pipelines.Dtos.GetPipelineResDto>();
+        CreateMap<Domain.Entities.Crm.Pipeline, Application.Crm.Services.Pipelines.Dtos.GetPipelineListResDto>();
+
+        // ========== PipelineStage ==========
+        CreateMap<Application.Crm.Services.PipelineStages.Dtos.CreatePipelineStageReqDto, Domain.Entities.Crm.PipelineStage>();
+        CreateMap<Application.Crm.Services.PipelineStages.Dtos.UpdatePipelineStageReqDto, Domain.Entities.Crm.PipelineStage>();
+        CreateMap<Domain.Entities.Crm.PipelineStage, Application.Crm.Services.PipelineStages.Dtos.CreatePipelineStageResDto>();
+        CreateMap<Domain.Entities.Crm.PipelineStage, Application.Crm.Services.PipelineStages.Dtos.GetPipelineStageResDto>();
+        CreateMap<Domain.Entities.Crm.PipelineStage, Application.Crm.Services.PipelineStages.Dtos.GetPipelineStageListResDto>();
+
+        // ========== Opportunity ==========
+        CreateMap<Application.Crm.Services.Opportunities.Dtos.CreateOpportunityReqDto, Domain.Entities.Crm.Opportunity>();
+        CreateMap<Application.Crm.Services.Opportunities.Dtos.UpdateOpportunityReqDto, Domain.Entities.Crm.Opportunity>();
+        CreateMap<Domain.Entities.Crm.Opportunity, Application.Crm.Services.Opportunities.Dtos.CreateOpportunityResDto>();
+        CreateMap<Domain.Entities.Crm.Opportunity, Application.Crm.Services.Opportunities.Dtos.GetOpportunityResDto>();
+        CreateMap<Domain.Entities.Crm.Opportunity, Application.Crm.Services.Opportunities.Dtos.GetOpportunityListResDto>();
+
+        // ========== Customer ==========
+        CreateMap<CreateCustomerReqDto, Customer>();
+        CreateMap<UpdateCustomerReqDto, Customer>();
+        CreateMap<Customer, CreateCustomerResDto>();
+        // CustomerType may not be loaded or set; the null check yields a null name instead of
+        // throwing when the mapping runs in memory.
+        CreateMap<Customer, GetCustomerResDto>()
+            .ForMember(d => d.CustomerTypeName, opt => opt.MapFrom(s => s.CustomerType != null ? s.CustomerType.Name : null));
+
+        // List rows repeat the same null-guarded type name as the single-item map; keep the two in
+        // step when changing either.
+        CreateMap<Customer, GetCustomerListResDto>()
+            .ForMember(d => d.CustomerTypeName, opt => opt.MapFrom(s => s.CustomerType != null ? s.CustomerType.Name : null));
+
+        CreateMap<CustomerType, CustomerTypeLookupResDto>();
+
+        // ========== Customer Contact ==========
+        CreateMap<CreateCustomerContactReqDto, CustomerContact>();
+        CreateMap<UpdateCustomerContactReqDto, CustomerContact>();
+        CreateMap<CustomerContact, CreateCustomerContactResDto>();
+        // ContactTypeName is null when ContactType is absent, so clients must accept a missing
+        // type name.
+        CreateMap<CustomerContact, GetCustomerContactResDto>()
+            .ForMember(d => d.ContactTypeName, opt => opt.MapFrom(s => s.ContactType != null ? s.ContactType.Name : null));
+
+        CreateMap<CustomerContact, GetCustomerContactListResDto>()
+            .ForMember(d => d.ContactTypeName, opt => opt.MapFrom(s => s.ContactType != null ? s.ContactType.Name : null));
+
+        // ========== Customer Address ==========
+        CreateMap<CreateCustomerAddressReqDto, CustomerAddress>();
+        CreateMap<UpdateCustomerAddressReqDto, CustomerAddress>();
+        CreateMap<CustomerAddress, CreateCustomerAddressResDto>();
+        // Country and AddressType are guarded separately, so one can be null while the other still
+        // maps its name.
+        CreateMap<CustomerAddress, GetCustomerAddressResDto>()
+            .ForMember(d => d.CountryName, opt => opt.MapFrom(s => s.Country != null ? s.Country.Name : null))
+            .ForMember(d => d.AddressTypeName, opt => opt.MapFrom(s => s.AddressType != null ? s.AddressType.Name : null));
+
+        CreateMap<CustomerAddress, GetCustomerAddressListResDto>()
+            .ForMember(d => d.CountryName, opt => opt.MapFrom(s => s.Country != null ? s.Country.Name : null))
+            .ForMember(d => d.AddressTypeName, opt => opt.MapFrom(s => s.AddressType != null ? s.AddressType.Name : null));
+
+        // ========== Customer Relationship ==========
+        CreateMap<CreateCustomerRelationshipReqDto, CustomerRelationship>();
+        CreateMap<UpdateCustomerRelationshipReqDto, CustomerRelationship>();
+        CreateMap<CustomerRelationship, CreateCustomerRelationshipResDto>();
+        // CustomerName joins first and last name with a space and trims it; for "Ana" and null the
+        // result is "Ana", not "Ana ". With both names empty it becomes an empty string, while a
+        // missing Customer gives null.
+        CreateMap<CustomerRelationship, GetCustomerRelationshipResDto>()
+            .ForMember(d => d.CustomerName, opt => opt.MapFrom(s => s.Customer != null ? $"{s.Customer.FirstName} {s.Customer.LastName}".Trim() : null))
+            .ForMember(d => d.RelationshipTypeName, opt => opt.MapFrom(s => s.RelationshipType != null ? s.RelationshipType.Name : null));
+
+        // Same name rule as the single relationship map, so list and detail views show identical
+        // names.
+        CreateMap<CustomerRelationship, GetCustomerRelationshipListResDto>()
+            .ForMember(d => d.CustomerName, opt => opt.MapFrom(s => s.Customer != null ? $"{s.Customer.FirstName} {s.Customer.LastName}".Trim() : null))
+            .ForMember(d => d.RelationshipTypeName, opt => opt.MapFrom(s => s.RelationshipType != null ? s.RelationshipType.Name : null));
+
+        // ========== Lookups ==========
+        CreateMap<ContactType, ContactTypeLookupResDto>();
+        CreateMap<AddressType, AddressTypeLookupResDto>();
+        CreateMap<RelationshipType, RelationshipTypeLookupResDto>();
+    }
+}

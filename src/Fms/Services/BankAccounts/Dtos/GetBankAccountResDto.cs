@@ -1,0 +1,17 @@
+namespace PribeVik.Application.Fms.Services.BankAccounts.Dtos;
+
+/// <summary>
+/// Full bank account detail, with the linked GL account and the company and branch ids.
+/// </summary>
+public class GetBankAccountResDto
+{
+    public long Id { get; set; }
+    public string? Name { get; set; }
+    public long BankAccountTypeId { get; set; }
+    public string? BankAccountTypeName { get; set; }
+    public long? GLAccountId { get; set; }
+    public string? CurrencyCode { get; set; }
+    public long CompanyId { get; set; }
+    public long BranchId { get; set; }
+    public bool IsActive { get; set; }
+}

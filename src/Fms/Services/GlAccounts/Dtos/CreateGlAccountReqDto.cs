@@ -1,0 +1,25 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace PribeVik.Application.Fms.Services.GlAccounts.Dtos;
+
+/// <summary>
+/// Input for creating a GL account. Without a value, IsActive defaults to true.
+/// </summary>
+public class CreateGlAccountReqDto
+{
+    [Required]
+    [MaxLength(50)]
+    public string AccountCode { get; set; }
+
+    [Required]
+    [MaxLength(200)]
+    public string AccountName { get; set; }
+
+    public long GlAccountTypeId { get; set; }
+
+    public long? ParentAccountId { get; set; }
+
+    public bool IsControlAccount { get; set; }
+
+    public bool IsActive { get; set; } = true;
+}

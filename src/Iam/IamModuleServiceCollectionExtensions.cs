@@ -1,0 +1,31 @@
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using PribeVik.Application.Iam.Interfaces;
+using PribeVik.Application.Iam.Services.Accounts;
+using PribeVik.Application.Iam.Services.Roles;
+using PribeVik.Application.Iam.Services.AuditLogs;
+using PribeVik.Application.Iam.Services.Dashboard;
+
+namespace PribeVik.Application.Iam;
+
+/// <summary>
+/// Extension methods for registering IAM Module services
+/// </summary>
+public static class IamModuleServiceCollectionExtensions
+{
+    /// <summary>
+    /// Registers all services from the IAM (Identity and Access Management) module.
+    /// </summary>
+    public static IServiceCollection AddIamModule(this IServiceCollection services, IConfiguration configuration)
+    {
+        // Scoped registrations give each request its own service instances.
+        services.AddScoped<IAccountService, AccountService>();
+        services.AddScoped<IRoleService, RoleService>();
+        services.AddScoped<IRoleScreenPermissionService, RoleScreenPermissionService>();
+        services.AddScoped<IAuditLogService, AuditLogService>();
+        // Fully qualified so this DashboardService resolves to the IAM dashboard type and no
+        // other.
+        services.AddScoped<IDashboardService, PribeVik.Application.Iam.Services.Dashboard.DashboardService>();
+        return services;
+    }
+}
