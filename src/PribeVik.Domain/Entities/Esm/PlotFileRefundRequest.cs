@@ -1,0 +1,22 @@
+using PribeVik.Common.Enums;
+using PribeVik.Domain.Entities.Core;
+
+namespace PribeVik.Domain.Entities.Esm;
+
+public class PlotFileRefundRequest : BaseEntity
+{
+    public long PlotFileId { get; set; }
+    public PlotFile? PlotFile { get; set; }
+    public decimal? RefundAmount { get; set; }
+    public string? RefundReason { get; set; }
+    public ApprovalRequestStatus Status { get; set; }
+    public string? RequestRemarks { get; set; }
+    public long? RequestedBy { get; set; }
+    public DateTime? RequestedAt { get; set; }
+    public long? ApprovedBy { get; set; }
+    public DateTime? ApprovedAt { get; set; }
+    public string? ApprovedRemarks { get; set; }
+    public long? RejectedBy { get; set; }
+    public DateTime? RejectedAt { get; set; }
+    public string? RejectedRemarks { get; set; }
+}

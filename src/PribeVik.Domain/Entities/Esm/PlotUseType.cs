@@ -1,0 +1,8 @@
+using PribeVik.Domain.Entities.Core;
+
+namespace PribeVik.Domain.Entities.Esm;
+
+public class PlotUseType : BaseEntity
+{
+    public string? Name { get; set; }
+}
