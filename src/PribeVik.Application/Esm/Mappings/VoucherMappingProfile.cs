@@ -13,7 +13,7 @@ public class VoucherMappingProfile : Profile
     public VoucherMappingProfile()
     {
         // IsPaid is a case-insensitive substring test on the status name, so any name containing
-        // "Paid" or "Cleared" counts as paid. A missing status or a null name gives false, and the
+        // "Paid" (but not "Unpaid") or "Cleared" counts as paid. A missing status or a null name gives false, and the
         // checks stop before Contains runs. The discount is filled only when a request is linked
         // and its Status casts to 1; otherwise it is null. Its applied date comes from the
         // voucher, not from the request.
@@ -25,7 +25,7 @@ public class VoucherMappingProfile : Profile
             .ForMember(d => d.IsPaid, o =>
                 o.MapFrom(s =>
                     (s.VoucherStatus != null ? s.VoucherStatus.Name : null) != null &&
-                    ((s.VoucherStatus!.Name!.Contains("Paid", StringComparison.OrdinalIgnoreCase)) ||
+                    ((s.VoucherStatus!.Name!.Contains("Paid", StringComparison.OrdinalIgnoreCase) && !s.VoucherStatus.Name.Contains("Unpaid", StringComparison.OrdinalIgnoreCase)) ||
                      (s.VoucherStatus!.Name!.Contains("Cleared", StringComparison.OrdinalIgnoreCase)))))
             .ForMember(d => d.BookingNo, o =>
                 o.MapFrom(s => s.Booking != null ? s.Booking.BookingNo : null))
@@ -50,7 +50,7 @@ public class VoucherMappingProfile : Profile
             .ForMember(d => d.IsPaid, o =>
                 o.MapFrom(s =>
                     (s.VoucherStatus != null ? s.VoucherStatus.Name : null) != null &&
-                    ((s.VoucherStatus!.Name!.Contains("Paid", StringComparison.OrdinalIgnoreCase)) ||
+                    ((s.VoucherStatus!.Name!.Contains("Paid", StringComparison.OrdinalIgnoreCase) && !s.VoucherStatus.Name.Contains("Unpaid", StringComparison.OrdinalIgnoreCase)) ||
                      (s.VoucherStatus!.Name!.Contains("Cleared", StringComparison.OrdinalIgnoreCase)))))
             .ForMember(d => d.BookingNo, o =>
                 o.MapFrom(s => s.Booking != null ? s.Booking.BookingNo : null))

@@ -296,11 +296,11 @@ public class DealerService(
         // sent as "EXCEL".
         var format = (request.Format ?? "pdf").Trim().ToUpperInvariant();
         var fileBytes = _reportRenderer.RenderReport(
-            reportPath: "Esm/DealerListing.rdlc",
-            dataSetName: "DealerListing",
+            reportFileName: "Esm/DealerListing.rdlc",
+            dataSourceName: "DealerListing",
             data: dealers,
             format: format,
-            parameters: null);
+            dataTableName: null);
 
         _logger.LogInformation("DownloadDealerReportAsync Method Executed");
 

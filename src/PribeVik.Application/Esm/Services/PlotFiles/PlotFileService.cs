@@ -722,7 +722,8 @@ public async Task<Response<List<PlotFileForMergeResDto>>> GetPlotFilesForMergeBy
                     Penalty = v.Penalty,
                     VoucherTypeName = v.VoucherType?.Name,
                     VoucherStatusName = v.VoucherStatus?.Name,
-                    IsPaid = (v.VoucherStatus?.Name ?? string.Empty).Contains("Paid", StringComparison.OrdinalIgnoreCase)
+                    IsPaid = ((v.VoucherStatus?.Name ?? string.Empty).Contains("Paid", StringComparison.OrdinalIgnoreCase)
+                        && !(v.VoucherStatus?.Name ?? string.Empty).Contains("Unpaid", StringComparison.OrdinalIgnoreCase))
                         || (v.VoucherStatus?.Name ?? string.Empty).Contains("Cleared", StringComparison.OrdinalIgnoreCase)
                 })
                 .ToList();

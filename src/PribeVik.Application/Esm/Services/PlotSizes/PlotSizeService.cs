@@ -194,8 +194,8 @@ namespace PribeVik.Application.Esm.Services.PlotSizes
             var format = (request.Format ?? "pdf").Trim().ToUpperInvariant();
 
             var bytes = _reportRenderer.RenderReport(
-                reportPath: "Esm/PlotSizeListing.rdlc",
-                reportDataSource: "PlotSizeListing",
+                reportFileName: "Esm/PlotSizeListing.rdlc",
+                dataSourceName: "PlotSizeListing",
                 data: items,
                 format: format);
 

@@ -178,10 +178,10 @@ public class PremiumRuleService : IPremiumRuleService
         var outputFileFormatUpper = (request.Format ?? "pdf").Trim().ToUpperInvariant();
 
         var outputBytes = _reportRenderer.RenderReport(
-            reportRelativePath: "Esm/PremiumRuleListing.rdlc",
-            reportDataSourceName: "PremiumRuleListing",
-            items: rows,
-            outputFileFormatUpper: outputFileFormatUpper);
+            reportFileName: "Esm/PremiumRuleListing.rdlc",
+            dataSourceName: "PremiumRuleListing",
+            data: rows,
+            format: outputFileFormatUpper);
 
         _logger.LogInformation($"{nameof(DownloadPremiumRuleReportAsync)} Method Executed");
 

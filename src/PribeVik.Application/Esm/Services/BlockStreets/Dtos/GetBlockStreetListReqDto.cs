@@ -1,0 +1,13 @@
+using PribeVik.Common.Models.Requests;
+
+namespace PribeVik.Application.Esm.Services.BlockStreets.Dtos;
+
+public class GetBlockStreetListReqDto : PageSortDto
+{
+    public long? Id { get; set; }
+    public long? BlockId { get; set; }
+    public string? Keyword { get; set; }
+    public bool? IsActive { get; set; }
+    public DateTime? CreatedFrom { get; set; }
+    public DateTime? CreatedTo { get; set; }
+}

@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace PribeVik.Application.Esm.Services.BlockStreets.Dtos;
+
+public class UpdateBlockStreetReqDto
+{
+    [Required]
+    public long BlockId { get; set; }
+    [Required]
+    [MaxLength(200)]
+    public string Name { get; set; } = null!;
+    public bool IsActive { get; set; }
+}

@@ -1,0 +1,14 @@
+namespace PribeVik.Application.Esm.Services.Blocks.Dtos;
+
+public class GetBlockListResDto
+{
+    public long Id { get; set; }
+    public string? Code { get; set; }
+    public string? Name { get; set; }
+    public int SortOrder { get; set; }
+    public bool IsActive { get; set; }
+    public DateTime CreatedDate { get; set; }
+    public long? CreatedBy { get; set; }
+    public DateTime? ModifiedDate { get; set; }
+    public long? ModifiedBy { get; set; }
+}

@@ -1,0 +1,20 @@
+using Microsoft.AspNetCore.Http;
+using System.ComponentModel.DataAnnotations;
+
+namespace PribeVik.Application.Esm.Services.Dealers.Dtos;
+
+public class UpdateDealerReqDto
+{
+    [Required]
+    [MaxLength(100)]
+    public string FirstName { get; set; } = null!;
+    [MaxLength(100)]
+    public string? MiddleName { get; set; }
+    [MaxLength(100)]
+    public string? LastName { get; set; }
+    public decimal? CommissionRate { get; set; }
+    public string? CommissionConfiguration { get; set; }
+    public string? Status { get; set; }
+    public bool IsActive { get; set; }
+    public IFormFile? ImageUrl { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace PribeVik.Application.Esm.Services.Lookups.Dtos;
+
+public class PlotUseTypeLookupResDto
+{
+    public long Id { get; set; }
+    public string? Name { get; set; }
+}

@@ -1,0 +1,13 @@
+namespace PribeVik.Application.Esm.Services.Maps.Dtos;
+
+public class GetMapListResDto
+{
+    public long Id { get; set; }
+    public string? Name { get; set; }
+    public string? Notes { get; set; }
+    public bool IsActive { get; set; }
+    public DateTime CreatedDate { get; set; }
+    public long? CreatedBy { get; set; }
+    public DateTime? ModifiedDate { get; set; }
+    public long? ModifiedBy { get; set; }
+}

@@ -1,0 +1,14 @@
+using PribeVik.Common.Models.Requests;
+
+namespace PribeVik.Application.Esm.Services.PlotFileDiscountRequests.Dtos;
+
+public class GetPlotFileDiscountRequestListReqDto : PageSortDto
+{
+    public long? Id { get; set; }
+    public long? PlotFileId { get; set; }
+    public int? InstallmentNumber { get; set; }
+    public byte? Status { get; set; }
+    public string? Keyword { get; set; }
+    public DateTime? RequestedFrom { get; set; }
+    public DateTime? RequestedTo { get; set; }
+}

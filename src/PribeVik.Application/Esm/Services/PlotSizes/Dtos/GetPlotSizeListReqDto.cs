@@ -1,0 +1,12 @@
+using PribeVik.Common.Models.Requests;
+
+namespace PribeVik.Application.Esm.Services.PlotSizes.Dtos;
+
+public class GetPlotSizeListReqDto : PageSortDto
+{
+    public long? Id { get; set; }
+    public string? Keyword { get; set; }
+    public bool? IsActive { get; set; }
+    public DateTime? CreatedFrom { get; set; }
+    public DateTime? CreatedTo { get; set; }
+}
