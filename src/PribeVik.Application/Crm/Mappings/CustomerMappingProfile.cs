@@ -16,8 +16,8 @@ public class CustomerMappingProfile : Profile
         // ========== Lead ==========
         CreateMap<Application.Crm.Services.Leads.Dtos.CreateLeadReqDto, Domain.Entities.Crm.Lead>();
         // Update DTOs map onto an existing Lead the same way as create, so every matching member
-        // of the DTO is copied over, including null values.
-        CreateMap<Application.Crm.Services.Leads.Dtos.UpdateLeadReqDto, Domain.Entities.Crm.Lead>();
+        // of the DTO is copied over, including null values; the image URL is left to the upload.
+        CreateMap<Application.Crm.Services.Leads.Dtos.UpdateLeadReqDto, Domain.Entities.Crm.Lead>().ForMember(d => d.ProfileImageUrl, o => o.Ignore());
         CreateMap<Domain.Entities.Crm.Lead, Application.Crm.Services.Leads.Dtos.CreateLeadResDto>();
         CreateMap<Domain.Entities.Crm.Lead, Application.Crm.Services.Leads.Dtos.GetLeadResDto>();
         CreateMap<Domain.Entities.Crm.Lead, Application.Crm.Services.Leads.Dtos.GetLeadListResDto>();
@@ -45,7 +45,7 @@ public class CustomerMappingProfile : Profile
 
         // ========== Customer ==========
         CreateMap<CreateCustomerReqDto, Customer>();
-        CreateMap<UpdateCustomerReqDto, Customer>();
+        CreateMap<UpdateCustomerReqDto, Customer>().ForMember(d => d.ImageUrl, o => o.Ignore());
         CreateMap<Customer, CreateCustomerResDto>();
         // CustomerType may not be loaded or set; the null check yields a null name instead of
         // throwing when the mapping runs in memory.

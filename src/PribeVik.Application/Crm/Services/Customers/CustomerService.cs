@@ -263,8 +263,8 @@ namespace PribeVik.Application.Crm.Services.Customers
             var format = (request.Format ?? "pdf").Trim().ToUpperInvariant();
 
             var bytes = _reportRenderer.RenderReport(
-                reportPath: "Crm/CustomerListing.rdlc",
-                dataSetName: "CustomerListing",
+                reportFileName: "Crm/CustomerListing.rdlc",
+                dataSourceName: "CustomerListing",
                 data: reportData,
                 format: format);
 
@@ -307,8 +307,7 @@ namespace PribeVik.Application.Crm.Services.Customers
             var imageResult = await UploadCustomerImageForUpdateAsync(request.ImageUrl, existingCustomer.ImageUrl);
             if (imageResult.ErrorResponse != null) return imageResult.ErrorResponse;
 
-            // The new image URL is set before mapping the request onto the entity, so a value the
-            // mapper writes to ImageUrl will override it.
+            // The map leaves ImageUrl alone, so the new URL set here is kept.
             if (!string.IsNullOrEmpty(imageResult.ImageUrl))
             {
                 existingCustomer.ImageUrl = imageResult.ImageUrl;

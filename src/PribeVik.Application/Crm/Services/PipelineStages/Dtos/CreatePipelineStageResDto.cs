@@ -1,0 +1,12 @@
+namespace PribeVik.Application.Crm.Services.PipelineStages.Dtos;
+
+public class CreatePipelineStageResDto
+{
+    public long Id { get; set; }
+    public long PipelineId { get; set; }
+    public string Name { get; set; } = null!;
+    public int SortOrder { get; set; }
+    public string? Color { get; set; }
+    public bool IsActive { get; set; }
+    public DateTime CreatedDate { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace PribeVik.Application.Crm.Services.PipelineStages.Dtos;
+
+public class GetPipelineStageResDto : GetPipelineStageListResDto
+{
+}

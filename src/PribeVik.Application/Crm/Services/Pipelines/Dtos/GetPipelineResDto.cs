@@ -1,0 +1,5 @@
+namespace PribeVik.Application.Crm.Services.Pipelines.Dtos;
+
+public class GetPipelineResDto : GetPipelineListResDto
+{
+}
