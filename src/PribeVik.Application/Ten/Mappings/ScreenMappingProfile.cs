@@ -1,6 +1,6 @@
 using AutoMapper;
 using PribeVik.Application.Ten.Services.Screens.Dtos;
-using PribeVik.Domain.Ten;
+using PribeVik.Domain.Ten.Entities;
 
 namespace PribeVik.Application.Ten.Mappings;
 

@@ -190,7 +190,7 @@ public class TenantConfigurationService : ITenantConfigurationService
             var tenantCode = _httpContextAccessor.HttpContext?.Request.Headers["tid"].FirstOrDefault();
             if (!string.IsNullOrEmpty(tenantCode))
             {
-                var decryptedTenantCode = Cryptography.Decrypt(tenantCode, "TENANT_CODE_KEY_PLACEHOLDER");
+                var decryptedTenantCode = Cryptography.Decrypt(tenantCode, "<TENANT_CODE_KEY>");
                 var tenants = await _tenantRepository.TableNoTracking.Where(t => t.TenantCode == decryptedTenantCode && !t.IsDeleted).ToListAsync();
                 tenant = tenants.FirstOrDefault();
             }

@@ -7,6 +7,7 @@ public class Response
 {
     public bool IsSuccess { get; set; } = true;
     public string? Message { get; set; }
+    public List<string>? Errors { get; set; }
 }
 
 public class Response<T> : Response

@@ -1,4 +1,5 @@
 using AutoMapper;
+using AutoMapper.QueryableExtensions;
 using PribeVik.Application.Common.Interfaces;
 using PribeVik.Application.Common.Services.Notifications.Dto;
 using PribeVik.Application.Iam.Interfaces;
@@ -108,7 +109,8 @@ namespace PribeVik.Application.Common.Services.Notifications
                 notifications.Add(notification);
             }
 
-            return notifications.Count <= 0 || await _notificationRepository.Add(notifications);
+            if (notifications.Count > 0) await _notificationRepository.Add(notifications);
+            return true;
         }
 
         public async Task ReminderNotification(List<int> userIds, string action)
@@ -204,7 +206,7 @@ namespace PribeVik.Application.Common.Services.Notifications
 
             var userId = _currentUserService.UserId;
             var notification = await _notificationRepository.TableNoTracking
-                .FirstOrDefaultAsync(x => x.Id == notificationId && x.UserId == userId);
+                .FirstOrDefaultAsync(x => x.Id.ToString() == notificationId && x.UserId == userId);
             
             if (notification == null)
             {

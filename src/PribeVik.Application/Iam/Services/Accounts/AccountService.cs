@@ -136,7 +136,7 @@ public class AccountService : IAccountService
         else
         {
             userCopy.AccessFailedCount += 1;
-            if(user.AccessFailedCount == 5)
+            if(userCopy.AccessFailedCount == 5)
             {
                 userCopy.LockoutEnd = DateTime.UtcNow.AddMinutes(30);
                 userCopy.LockoutEnabled = true;
@@ -1676,17 +1676,17 @@ public class AccountService : IAccountService
             {
                 try
                 {
-                    var tenantCode = Cryptography.Decrypt(tenantCodeHeader, "TENANT_KEY_PLACEHOLDER");
+                    var tenantCode = Cryptography.Decrypt(tenantCodeHeader, "<TENANT_CODE_KEY>");
                     if (!string.IsNullOrEmpty(tenantCode))
                     {
-                        var tenant = (await _tenantRepository.TableNoTracking
+                        var tidTenant = (await _tenantRepository.TableNoTracking
                             .Where(t => t.TenantCode == tenantCode && !t.IsDeleted)
                             .ToListAsync())
                             .FirstOrDefault();
-                        if (tenant is not null)
+                        if (tidTenant is not null)
                         {
-                            _currentUser.SetMockUser(_currentUser.UserId, tenant.Id);
-                            _logger.LogInformation(message: $"{nameof(MockUserByDomainAsync)} Successfully mocked user for tenant: {tenant.Id} (tid header)");
+                            _currentUser.SetMockUser(_currentUser.UserId, tidTenant.Id);
+                            _logger.LogInformation(message: $"{nameof(MockUserByDomainAsync)} Successfully mocked user for tenant: {tidTenant.Id} (tid header)");
                             return true;
                         }
                     }

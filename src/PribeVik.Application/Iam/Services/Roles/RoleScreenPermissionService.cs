@@ -6,6 +6,7 @@ using PribeVik.Common.Extensions;
 using PribeVik.Common.Helpers;
 using PribeVik.Common.Models.Responses;
 using PribeVik.Domain.Iam.Entities;
+using PribeVik.Domain.Ten.Entities;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 

@@ -1,6 +1,7 @@
 using PribeVik.Application.Common.Interfaces;
 using PribeVik.Application.Ten.Interfaces;
 using PribeVik.Application.Ten.Services.Screens.Dtos;
+using PribeVik.Domain.Ten.Entities;
 using PribeVik.Common.Extensions;
 using PribeVik.Common.Helpers;
 using PribeVik.Common.Models.Responses;

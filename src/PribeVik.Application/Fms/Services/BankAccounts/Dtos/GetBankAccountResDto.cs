@@ -2,6 +2,8 @@ namespace PribeVik.Application.Fms.Services.BankAccounts.Dtos;
 
 /// <summary>
 /// Full bank account detail, with the linked GL account and the company and branch ids.
+/// Response shape for one bank account, filled from the entity by the BankAccount map in
+/// PaymentMappingProfile.
 /// </summary>
 public class GetBankAccountResDto
 {
@@ -14,4 +16,12 @@ public class GetBankAccountResDto
     public long CompanyId { get; set; }
     public long BranchId { get; set; }
     public bool IsActive { get; set; }
+
+    public DateTime CreatedDate { get; set; }
+
+    public long? CreatedBy { get; set; }
+
+    public DateTime? ModifiedDate { get; set; }
+
+    public long? ModifiedBy { get; set; }
 }

@@ -1,0 +1,22 @@
+namespace PribeVik.Application.Ten.Services.Screens.Dtos
+{
+    /// <summary>
+    /// Replaces the screen's values, its active flag included.
+    /// </summary>
+    public class UpdateScreenReqDto
+    {
+        public long ModuleId { get; set; }
+        public long? ParentScreenId { get; set; }
+        public string Code { get; set; } = null!;
+        public string Name { get; set; } = null!;
+        public string? Description { get; set; }
+        public string? RouteUrl { get; set; }
+        public string? Icon { get; set; }
+        public string? Color { get; set; }
+        public int SequenceNumber { get; set; }
+        public bool IsActive { get; set; } = true;
+        public bool IsVisible { get; set; } = true;
+        public bool RequiresAuth { get; set; } = true;
+        public string? JsonConfig { get; set; }
+    }
+}

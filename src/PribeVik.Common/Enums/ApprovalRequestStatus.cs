@@ -1,0 +1,11 @@
+namespace PribeVik.Common.Enums;
+
+/// <summary>
+/// State of a plot-file request; stored and sent as its byte value.
+/// </summary>
+public enum ApprovalRequestStatus : byte
+{
+    Pending = 1,
+    Approved = 2,
+    Rejected = 3
+}

@@ -1,0 +1,5 @@
+namespace PribeVik.Common.HttpClient;
+
+public class ClientHandler : IClientHandler
+{
+}
