@@ -10,7 +10,7 @@ namespace PribeVik.Infrastructure.Persistence.Seed;
 public class EsmSeed :
     IEntityTypeConfiguration<VoucherStatus>, IEntityTypeConfiguration<VoucherType>, IEntityTypeConfiguration<OwnershipRole>,
     IEntityTypeConfiguration<PlotFileStatus>, IEntityTypeConfiguration<PremiumMode>, IEntityTypeConfiguration<PlotUseType>,
-    IEntityTypeConfiguration<FeatureType>
+    IEntityTypeConfiguration<FeatureType>, IEntityTypeConfiguration<BookingStatus>
 {
     private static readonly DateTime Seeded = new(2025, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
@@ -45,4 +45,8 @@ public class EsmSeed :
         new FeatureType { Id = 1, Code = "CORNER", Name = "Corner", CreatedDate = Seeded },
         new FeatureType { Id = 2, Code = "PARK", Name = "Park Facing", CreatedDate = Seeded },
         new FeatureType { Id = 3, Code = "MAIN", Name = "Main Boulevard", CreatedDate = Seeded });
+
+    public void Configure(EntityTypeBuilder<BookingStatus> b) => b.HasData(
+        new BookingStatus { Id = 1, Name = "Booked", CreatedDate = Seeded },
+        new BookingStatus { Id = 2, Name = "Cancelled", CreatedDate = Seeded });
 }
