@@ -9,8 +9,8 @@ public interface IRepository<T> where T : BaseEntity
 {
     IQueryable<T> Table { get; }
     IQueryable<T> TableNoTracking { get; }
-    Task Add(T entity);
-    Task Add(IEnumerable<T> entities);
+    Task<bool> Add(T entity);
+    Task<bool> Add(IEnumerable<T> entities);
     Task<T> AddAndGetId(T entity);
     Task<bool> Update(T entity);
     Task<bool> Update(IEnumerable<T> entities);

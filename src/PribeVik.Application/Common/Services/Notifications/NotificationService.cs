@@ -109,8 +109,7 @@ namespace PribeVik.Application.Common.Services.Notifications
                 notifications.Add(notification);
             }
 
-            if (notifications.Count > 0) await _notificationRepository.Add(notifications);
-            return true;
+            return notifications.Count <= 0 || await _notificationRepository.Add(notifications);
         }
 
         public async Task ReminderNotification(List<int> userIds, string action)
