@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.IdentityModel.Tokens;
 using PribeVik.Application.Common;
 using PribeVik.Application.Common.Interfaces;
+using PribeVik.Application.Esm;
 using PribeVik.Application.Iam;
 using PribeVik.Application.Iam.Interfaces;
 using PribeVik.Application.Ten;
@@ -27,6 +28,7 @@ services.AddCommonModule(configuration);
 services.AddIamModule(configuration);
 services.AddTenModule(configuration);
 // Crm, Esm and Fms modules are registered here once their folders compile.
+services.AddEsmModule(configuration);
 
 services.AddInfrastructure(configuration);
 services.AddScoped<IReportRenderer, ReportRenderer>();
