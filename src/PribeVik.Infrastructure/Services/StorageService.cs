@@ -18,9 +18,15 @@ public class StorageService(IOptions<StorageSettings> options, ICurrentUserServi
         new BlobServiceClient(options.Value.ConnectionString).GetBlobContainerClient(options.Value.ContainerName);
 
     private BlobClient Blob(string nameOrUrl)
-        => Uri.TryCreate(nameOrUrl, UriKind.Absolute, out var uri) && uri.Scheme.StartsWith("http")
-            ? _container.GetBlobClient(new BlobUriBuilder(uri).BlobName)
-            : _container.GetBlobClient($"{currentUser.TenantId}/{nameOrUrl}");
+    {
+        if (Uri.TryCreate(nameOrUrl, UriKind.Absolute, out var uri) && uri.Scheme.StartsWith("http"))
+            return _container.GetBlobClient(new BlobUriBuilder(uri).BlobName);
+        // A name cut from a path-style (Azurite) blob URL still starts with the container.
+        var containerPrefix = _container.Name + "/";
+        return _container.GetBlobClient(nameOrUrl.StartsWith(containerPrefix)
+            ? nameOrUrl[containerPrefix.Length..]
+            : $"{currentUser.TenantId}/{nameOrUrl}");
+    }
 
     private async Task<BlobClient> UploadAsync(Stream content, string name, string? contentType)
     {
