@@ -4,6 +4,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using PribeVik.Application.Common.Interfaces;
 using PribeVik.Application.Iam.Interfaces;
+using PribeVik.Common.Models.StorageModels;
 using PribeVik.Infrastructure.Identity;
 using PribeVik.Infrastructure.Persistence;
 using PribeVik.Infrastructure.Services;

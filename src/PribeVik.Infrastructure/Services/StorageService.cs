@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Options;
 using PribeVik.Application.Common.Interfaces;
 using PribeVik.Application.Iam.Interfaces;
+using PribeVik.Common.Models.StorageModels;
 
 namespace PribeVik.Infrastructure.Services;
 
