@@ -59,6 +59,6 @@ public class PaymentMappingProfile : Profile
         CreateMap<UpdateGlJournalReqDto, GlJournal>()
             .ForMember(d => d.Lines, o => o.Ignore());
         CreateMap<GlJournal, CreateGlJournalResDto>();
-        CreateMap<GlJournal, GetGlJournalResDto>();
+        CreateMap<GlJournal, GetGlJournalResDto>().ForMember(d => d.Lines, o => o.Ignore());
     }
 }

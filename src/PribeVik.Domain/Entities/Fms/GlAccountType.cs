@@ -1,0 +1,8 @@
+using PribeVik.Domain.Entities.Core;
+
+namespace PribeVik.Domain.Entities.Fms;
+
+public class GlAccountType : BaseEntity
+{
+    public string Name { get; set; } = null!;
+}
