@@ -1,4 +1,5 @@
 using AutoMapper;
+using AutoMapper.QueryableExtensions;
 using PribeVik.Application.Common.Interfaces;
 using PribeVik.Application.Common.Services.Notifications.Dto;
 using PribeVik.Application.Iam.Interfaces;
@@ -204,7 +205,7 @@ namespace PribeVik.Application.Common.Services.Notifications
 
             var userId = _currentUserService.UserId;
             var notification = await _notificationRepository.TableNoTracking
-                .FirstOrDefaultAsync(x => x.Id == notificationId && x.UserId == userId);
+                .FirstOrDefaultAsync(x => x.Id.ToString() == notificationId && x.UserId == userId);
             
             if (notification == null)
             {
