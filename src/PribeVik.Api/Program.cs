@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.IdentityModel.Tokens;
 using PribeVik.Application.Common;
 using PribeVik.Application.Common.Interfaces;
+using PribeVik.Application.Fms;
 using PribeVik.Application.Iam;
 using PribeVik.Application.Iam.Interfaces;
 using PribeVik.Application.Ten;
@@ -26,6 +27,7 @@ services.Configure<AzureNotificationHubSettings>(configuration.GetSection("Azure
 services.AddCommonModule(configuration);
 services.AddIamModule(configuration);
 services.AddTenModule(configuration);
+services.AddFmsModule(configuration);
 // Crm, Esm and Fms modules are registered here once their folders compile.
 
 services.AddInfrastructure(configuration);
