@@ -3,6 +3,7 @@ using FluentValidation.AspNetCore;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.IdentityModel.Tokens;
 using PribeVik.Application.Common;
+using PribeVik.Application.Crm;
 using PribeVik.Application.Common.Interfaces;
 using PribeVik.Application.Iam;
 using PribeVik.Application.Iam.Interfaces;
@@ -26,6 +27,7 @@ services.Configure<AzureNotificationHubSettings>(configuration.GetSection("Azure
 services.AddCommonModule(configuration);
 services.AddIamModule(configuration);
 services.AddTenModule(configuration);
+services.AddCrmModule(configuration);
 // Crm, Esm and Fms modules are registered here once their folders compile.
 
 services.AddInfrastructure(configuration);
