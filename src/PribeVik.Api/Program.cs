@@ -5,6 +5,7 @@ using Microsoft.IdentityModel.Tokens;
 using PribeVik.Application.Common;
 using PribeVik.Application.Crm;
 using PribeVik.Application.Common.Interfaces;
+using PribeVik.Application.Fms;
 using PribeVik.Application.Iam;
 using PribeVik.Application.Iam.Interfaces;
 using PribeVik.Application.Ten;
@@ -28,6 +29,7 @@ services.AddCommonModule(configuration);
 services.AddIamModule(configuration);
 services.AddTenModule(configuration);
 services.AddCrmModule(configuration);
+services.AddFmsModule(configuration);
 // Crm, Esm and Fms modules are registered here once their folders compile.
 
 services.AddInfrastructure(configuration);
