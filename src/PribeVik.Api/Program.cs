@@ -3,6 +3,7 @@ using FluentValidation.AspNetCore;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.IdentityModel.Tokens;
 using PribeVik.Application.Common;
+using PribeVik.Application.Crm;
 using PribeVik.Application.Common.Interfaces;
 using PribeVik.Application.Esm;
 using PribeVik.Application.Fms;
@@ -28,6 +29,7 @@ services.Configure<AzureNotificationHubSettings>(configuration.GetSection("Azure
 services.AddCommonModule(configuration);
 services.AddIamModule(configuration);
 services.AddTenModule(configuration);
+services.AddCrmModule(configuration);
 services.AddFmsModule(configuration);
 // Crm, Esm and Fms modules are registered here once their folders compile.
 services.AddEsmModule(configuration);
