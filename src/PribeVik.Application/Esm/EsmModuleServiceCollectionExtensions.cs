@@ -12,6 +12,7 @@ using PribeVik.Application.Esm.Services.Lookups;
 using PribeVik.Application.Esm.Services.MapVersions;
 using PribeVik.Application.Esm.Services.Maps;
 using PribeVik.Application.Esm.Services.PaymentPlanConfigs;
+using PribeVik.Application.Esm.Services.PlotFileBookingRequests;
 using PribeVik.Application.Esm.Services.PlotFileDiscountRequests;
 using PribeVik.Application.Esm.Services.PlotFileMergeRequests;
 using PribeVik.Application.Esm.Services.PlotFileRefundRequests;
@@ -51,6 +52,7 @@ public static class EsmModuleServiceCollectionExtensions
         services.AddScoped<IDealerService, DealerService>();
         services.AddScoped<IVoucherService, VoucherService>();
         services.AddScoped<IPlotFileUserAllocationService, PlotFileUserAllocationService>();
+        services.AddScoped<IPlotFileBookingRequestService, PlotFileBookingRequestService>();
         services.AddScoped<IPlotFileDiscountRequestService, PlotFileDiscountRequestService>();
         services.AddScoped<IPlotFileMergeRequestService, PlotFileMergeRequestService>();
         services.AddScoped<IPlotFileRefundRequestService, PlotFileRefundRequestService>();

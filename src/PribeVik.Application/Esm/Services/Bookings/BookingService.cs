@@ -337,9 +337,6 @@ namespace PribeVik.Application.Esm.Services.Bookings
         {
             _logger.LogInformation("DownloadBookingDetailFormAsync Method Running");
 
-            // This query does not include PremiumRules or PlotSize.BasePriceRules, which
-            // MapPlotFilePricing reads for premiums and for the fallback base price. The listing
-            // queries do include them.
             var booking = await _bookingRepository.TableNoTracking
                 .Include(b => b.BookingStatus)
                 .Include(b => b.Dealer)
@@ -349,6 +346,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
                         .ThenInclude(bs => bs!.Block)
                 .Include(b => b.PlotFile)
                     .ThenInclude(pf => pf!.PlotSize)
+                        .ThenInclude(ps => ps!.BasePriceRules)
                 .Include(b => b.PlotFile)
                     .ThenInclude(pf => pf!.PlotUseType)
                 .Include(b => b.PlotFile)
@@ -356,6 +354,8 @@ namespace PribeVik.Application.Esm.Services.Bookings
                 .Include(b => b.PlotFile)
                     .ThenInclude(pf => pf!.PlotFeatures)
                         .ThenInclude(f => f.FeatureType)
+                            .ThenInclude(ft => ft!.PremiumRules)
+                                .ThenInclude(pr => pr.PremiumMode)
                 .Include(b => b.Ownerships)
                     .ThenInclude(o => o.Customer)
                 .Include(b => b.Ownerships)
