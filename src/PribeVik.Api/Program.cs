@@ -56,7 +56,8 @@ services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearer(
     };
 });
 services.AddAuthorization();
-services.AddControllers();
+// The application's DTOs were written without nullable annotations: a non-nullable property is not implicitly required.
+services.AddControllers(o => o.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true);
 
 var app = builder.Build();
 
