@@ -5,6 +5,7 @@ using Microsoft.IdentityModel.Tokens;
 using PribeVik.Application.Common;
 using PribeVik.Application.Crm;
 using PribeVik.Application.Common.Interfaces;
+using PribeVik.Application.Esm;
 using PribeVik.Application.Fms;
 using PribeVik.Application.Iam;
 using PribeVik.Application.Iam.Interfaces;
@@ -31,6 +32,7 @@ services.AddTenModule(configuration);
 services.AddCrmModule(configuration);
 services.AddFmsModule(configuration);
 // Crm, Esm and Fms modules are registered here once their folders compile.
+services.AddEsmModule(configuration);
 
 services.AddInfrastructure(configuration);
 services.AddScoped<IReportRenderer, ReportRenderer>();
