@@ -31,7 +31,6 @@ services.AddIamModule(configuration);
 services.AddTenModule(configuration);
 services.AddCrmModule(configuration);
 services.AddFmsModule(configuration);
-// Crm, Esm and Fms modules are registered here once their folders compile.
 services.AddEsmModule(configuration);
 
 services.AddInfrastructure(configuration);
