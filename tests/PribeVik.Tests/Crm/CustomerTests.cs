@@ -35,7 +35,7 @@ public class CustomerTests(ApiFactory api) : IClassFixture<ApiFactory>
         await CreateAsync(client, "Amir", key + "1");
         await CreateAsync(client, "Zara", key + "2");
 
-        var page = await client.GetAsync<ResponseListDto<GetCustomerListResDto>>($"api/Customer/GetCustomers?Keyword={key}&SortBy=FirstName&SortOrder=false&PageSize=1");
+        var page = await client.GetAsync<ResponseListDto<GetCustomerListResDto>>($"api/Customer/GetCustomers?Keyword={key.ToUpperInvariant()}&SortBy=FirstName&SortOrder=false&PageSize=1");
         Assert.Equal(2, page.Result!.PaginationInfo!.TotalCount);
         Assert.Equal("Zara", Assert.Single(page.Result.Items).FirstName);
     }
