@@ -15,6 +15,8 @@ public class Document : BaseEntity
     public string? GeneratedName { get; set; }
     public string? Size { get; set; }
     public string? Type { get; set; }
+    public long? EntityId { get; set; }
+    public string? Identifier { get; set; }
     [ForeignKey(nameof(CreatedBy))]
     public User? ApplicationUser { get; set; }
 }

@@ -17,6 +17,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using System.Collections.Concurrent;
+using System.IO.Compression;
 
 namespace PribeVik.Application.Common.Services.Documents
 {
@@ -63,6 +64,8 @@ namespace PribeVik.Application.Common.Services.Documents
                     Size = request.File.Length.ToString(),
                     Type = request.File.ContentType,
                     GeneratedName = Guid.NewGuid().ToString() + "." + request.File.FileName.Split(".").Last(),
+                    EntityId = request.EntityId,
+                    Identifier = request.Identifier,
                     IsActive = true
                 };
 
@@ -96,6 +99,7 @@ namespace PribeVik.Application.Common.Services.Documents
                 }
 
                 // Update document properties
+                document.Title = request.Title;
                 document.LongDescription = request.Description;
                 document.ShortDescription = request.Description;
 
@@ -220,6 +224,32 @@ namespace PribeVik.Application.Common.Services.Documents
         public async Task<Response<FileContentResult>> DownloadBulkDocuments(BulkDownloadRequestDto request)
         {
             _logger.LogInformation("DownloadBulkDocuments Method Running");
+
+            var documents = await _documentRepository.TableNoTracking
+                .Where(d => d.EntityId == request.EntityId && d.Identifier == request.Identifier && d.IsActive && d.GeneratedName != null)
+                .ToListAsync();
+
+            if (documents.Count > 0)
+            {
+                using var zipStream = new MemoryStream();
+                using (var archive = new ZipArchive(zipStream, ZipArchiveMode.Create, true))
+                {
+                    foreach (var document in documents)
+                    {
+                        var bytes = await _storageService.GetDocumentByName(document.GeneratedName);
+                        using var entryStream = archive.CreateEntry(document.OriginalName ?? document.GeneratedName).Open();
+                        await entryStream.WriteAsync(bytes);
+                    }
+                }
+
+                _logger.LogInformation($"DownloadBulkDocuments {ApplicationConstants.METHOD_EXECUTED}");
+                return new Response<FileContentResult>
+                {
+                    IsSuccess = true,
+                    Message = "Downloaded Successfully",
+                    Result = new FileContentResult(zipStream.ToArray(), "application/zip") { FileDownloadName = $"{request.Identifier}-{request.EntityId}.zip" }
+                };
+            }
 
             _logger.LogInformation($"DownloadBulkDocuments {ApplicationConstants.METHOD_EXECUTED}");
             return new Response<FileContentResult>

@@ -11,6 +11,10 @@ namespace PribeVik.Application.Common.Services.Documents.Dto
 
         public string Description { get; set; } = string.Empty;
 
+        public long? EntityId { get; set; }
+
+        public string Identifier { get; set; }
+
         public IFormFile File { get; set; }
 
         public List<IFormFile> Attachments { get; set; }
