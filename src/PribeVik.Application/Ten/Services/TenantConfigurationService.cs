@@ -856,6 +856,7 @@ public class TenantConfigurationService : ITenantConfigurationService
         {
             // tenantId must be provided from middleware or current user
             var resolvedTenantId = tenantId ?? _currentUserService.TenantId;
+            _currentUserService.SetMockUser(_currentUserService.UserId, resolvedTenantId);
             
             if (resolvedTenantId <= 0)
             {
@@ -949,6 +950,7 @@ public class TenantConfigurationService : ITenantConfigurationService
         {
             // tenantId must be provided from middleware or current user
             var resolvedTenantId = tenantId ?? _currentUserService.TenantId;
+            _currentUserService.SetMockUser(_currentUserService.UserId, resolvedTenantId);
             
             if (resolvedTenantId <= 0)
             {
@@ -1123,6 +1125,7 @@ public class TenantConfigurationService : ITenantConfigurationService
     public async Task<Response<GetTenantConfigurationResponseDto>> UpdateTenantSmtpSettingsAsync(long tenantId, UpdateTenantSmtpSettingsRequestDto request)
     {
         _logger.LogInformation("UpdateTenantSmtpSettingsAsync Method Running");
+        _currentUserService.SetMockUser(_currentUserService.UserId, tenantId);
 
         var tenant = await _tenantRepository.TableNoTracking
             .FirstOrDefaultAsync(t => t.Id == tenantId && !t.IsDeleted);

@@ -1,3 +1,4 @@
+#nullable disable
 using System.Collections.Generic;
 
 namespace PribeVik.Application.Ten.Services.Dtos
