@@ -4,6 +4,8 @@ using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.IdentityModel.Tokens;
 using PribeVik.Application.Common;
 using PribeVik.Application.Common.Interfaces;
+using PribeVik.Application.Esm;
+using PribeVik.Application.Fms;
 using PribeVik.Application.Iam;
 using PribeVik.Application.Iam.Interfaces;
 using PribeVik.Application.Ten;
@@ -26,7 +28,9 @@ services.Configure<AzureNotificationHubSettings>(configuration.GetSection("Azure
 services.AddCommonModule(configuration);
 services.AddIamModule(configuration);
 services.AddTenModule(configuration);
+services.AddFmsModule(configuration);
 // Crm, Esm and Fms modules are registered here once their folders compile.
+services.AddEsmModule(configuration);
 
 services.AddInfrastructure(configuration);
 services.AddScoped<IReportRenderer, ReportRenderer>();

@@ -5,7 +5,7 @@ namespace PribeVik.Common.Enums;
 /// </summary>
 public enum ApprovalRequestStatus : byte
 {
-    Pending = 1,
-    Approved = 2,
-    Rejected = 3
+    Pending = 0,
+    Approved = 1,
+    Rejected = 2
 }
