@@ -51,6 +51,9 @@ public class Repository<T>(AppDbContext context) : IRepository<T> where T : Base
     {
         var list = entities.ToList();
         list.ForEach(e => e.IsDeleted = true);
+        // A soft delete marks only the given rows, not the rows loaded along with them.
+        foreach (var e in list.Where(e => context.Entry(e).State == EntityState.Detached && _set.Local.All(t => t.Id != e.Id)))
+            context.Entry(e).State = EntityState.Modified;
         await Update(list);
     }
 
