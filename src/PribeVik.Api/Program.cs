@@ -30,6 +30,7 @@ services.AddTenModule(configuration);
 
 services.AddInfrastructure(configuration);
 services.AddScoped<IReportRenderer, ReportRenderer>();
+services.AddScoped<IExternalTokenValidator, ExternalTokenValidator>();
 
 var applicationAssembly = typeof(IamModuleServiceCollectionExtensions).Assembly;
 services.AddAutoMapper(_ => { }, applicationAssembly);
@@ -50,7 +51,8 @@ services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearer(
     };
 });
 services.AddAuthorization();
-services.AddControllers();
+// The application's DTOs were written without nullable annotations: a non-nullable property is not implicitly required.
+services.AddControllers(o => o.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true);
 
 var app = builder.Build();
 

@@ -5,6 +5,8 @@ using PribeVik.Application.Iam.Services.Accounts;
 using PribeVik.Application.Iam.Services.Roles;
 using PribeVik.Application.Iam.Services.AuditLogs;
 using PribeVik.Application.Iam.Services.Dashboard;
+using PribeVik.Application.Iam.Services.ExternalAuth;
+using PribeVik.Application.Iam.Services.TenantSwitch;
 
 namespace PribeVik.Application.Iam;
 
@@ -26,6 +28,8 @@ public static class IamModuleServiceCollectionExtensions
         // Fully qualified so this DashboardService resolves to the IAM dashboard type and no
         // other.
         services.AddScoped<IDashboardService, PribeVik.Application.Iam.Services.Dashboard.DashboardService>();
+        services.AddScoped<ITenantSwitchService, TenantSwitchService>();
+        services.AddScoped<IExternalAuthService, ExternalAuthService>();
         return services;
     }
 }

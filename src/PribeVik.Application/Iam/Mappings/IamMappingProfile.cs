@@ -31,5 +31,6 @@ public class IamMappingProfile : Profile
             .ForMember(d => d.NumberUsers, o => o.MapFrom(s => s.UserRoles.Count(ur => !ur.IsDeleted)));
 
         CreateMap<CreateRoleScreenPermissionRequestDto, RoleScreenPermission>();
+        CreateMap<UserComment, GetUserCommentResponseDto>();
     }
 }

@@ -111,10 +111,12 @@ namespace PribeVik.Application.Common.Services.Audit
                 var stackTrace = new StackTrace(1);
                 var frame = stackTrace.GetFrame(0);
                 var method = frame?.GetMethod();
+                // An async caller runs in MoveNext of its state machine, the nested type "<Method>d__N".
+                var stateMachine = method?.Name == "MoveNext" && method.DeclaringType?.Name.StartsWith('<') == true ? method.DeclaringType : null;
                 
-                methodName = method?.Name ?? "Unknown";
+                methodName = stateMachine?.Name[1..stateMachine.Name.IndexOf('>')] ?? method?.Name ?? "Unknown";
                 // The source is used only when no declaring type is found.
-                className = method?.DeclaringType?.Name ?? source ?? "Unknown";
+                className = (stateMachine?.DeclaringType ?? method?.DeclaringType)?.Name ?? source ?? "Unknown";
             }
             catch
             {

@@ -8,9 +8,11 @@ using PribeVik.Common.Models.Responses;
 using PribeVik.Common.Models.Settings;
 using PribeVik.Common.Utilities;
 using PribeVik.Application.Common.Interfaces;
+using PribeVik.Application.Iam.Constants;
 using PribeVik.Application.Iam.Interfaces;
 using PribeVik.Application.Iam.Services.Accounts.Dto;
 using PribeVik.Domain.Entities.Core;
+using PribeVik.Domain.Entities.Cosmos;
 using PribeVik.Domain.Iam.Entities;
 using PribeVik.Domain.Ten.Entities;
 using PribeVik.Application.Iam.Services.Roles.Dto;
@@ -43,9 +45,14 @@ public class AccountService : IAccountService
     private readonly IHttpContextAccessor _httpContextAccessor;
     private readonly IAuditService _auditService;
     private readonly IBackgroundNotificationService _backgroundNotificationService;
+    private readonly IRepository<Role> _roleRepository;
+    private readonly IRepository<UserComment> _userCommentRepository;
+    private readonly IRepository<SystemLog> _systemLogRepository;
+    private readonly IReportRenderer _reportRenderer;
 
     public AccountService(IMapper mapper, ILogger<AccountService> logger, IIdentityService identityService,
-        ITokenGenerator tokenGenerator, IRepository<User> userRepository, ICurrentUserService currentUser, IEmailSender emailSender, IOptions<AppSettings> appSettings, IRepository<Tenant> tenantRepository, IRepository<UserRole> userRoleRepository, IStorageService storageService, IRepository<RoleScreenPermission> roleScreenPermissionRepository, IHttpContextAccessor httpContextAccessor, IAuditService auditService, IBackgroundNotificationService backgroundNotificationService)
+        ITokenGenerator tokenGenerator, IRepository<User> userRepository, ICurrentUserService currentUser, IEmailSender emailSender, IOptions<AppSettings> appSettings, IRepository<Tenant> tenantRepository, IRepository<UserRole> userRoleRepository, IStorageService storageService, IRepository<RoleScreenPermission> roleScreenPermissionRepository, IHttpContextAccessor httpContextAccessor, IAuditService auditService, IBackgroundNotificationService backgroundNotificationService,
+        IRepository<Role> roleRepository, IRepository<UserComment> userCommentRepository, IRepository<SystemLog> systemLogRepository, IReportRenderer reportRenderer)
     {
         _currentUser = currentUser;
         _mapper = mapper;
@@ -62,6 +69,10 @@ public class AccountService : IAccountService
         _httpContextAccessor = httpContextAccessor;
         _auditService = auditService;
         _backgroundNotificationService = backgroundNotificationService;
+        _roleRepository = roleRepository;
+        _userCommentRepository = userCommentRepository;
+        _systemLogRepository = systemLogRepository;
+        _reportRenderer = reportRenderer;
     }
 
     /// <summary>
@@ -909,7 +920,7 @@ public class AccountService : IAccountService
     }
 
     /// <summary>
-    /// Gets user lookup values (Departments, Job Titles, Roles, Manager Levels)
+    /// Gets user lookup values (the tenant's active roles and the user statuses)
     /// </summary>
     /// <returns>User lookup response containing all lookup values</returns>
     public async Task<Response<UserLookupDto>> GetUserLookupsAsync()
@@ -921,7 +932,15 @@ public class AccountService : IAccountService
 
         var result = new Response<UserLookupDto>
         {
-            Result = new UserLookupDto()
+            Result = new UserLookupDto
+            {
+                Roles = await _roleRepository.TableNoTracking
+                    .Where(r => r.TenantId == tenantId && !r.IsDeleted && r.IsActive)
+                    .OrderBy(r => r.Name)
+                    .Select(r => new RoleLookupDto { Id = r.Id, Code = r.Name, Name = r.Name })
+                    .ToListAsync(),
+                Statuses = new List<string> { UserStatusConstants.Invited, UserStatusConstants.Active, UserStatusConstants.Locked, UserStatusConstants.Disabled }
+            }
         };
 
         _logger.LogInformation(message: $"{"GetUserLookupsAsync"} Method Executed");
@@ -965,6 +984,12 @@ public class AccountService : IAccountService
             };
         }
 
+        if (!string.IsNullOrEmpty(request.Status))
+        {
+            users.ForEach(u => SetUserStatus(u, request.Status));
+            await _userRepository.Update(users);
+        }
+
         _logger.LogInformation(message: $"{"BulkUpdateUsersAsync"} Method Executed");
         return new Response<bool>
         {
@@ -982,9 +1007,26 @@ public class AccountService : IAccountService
         _auditService.LogMethodAudit(request);
         _logger.LogInformation(message: "ExportUsersAsync Method Running");
 
+        // The listing's filters, at most 50000 rows in Id order.
+        var users = await GetUsers(new GetUserListingRequestDto
+        {
+            Keyword = request.Keyword,
+            Status = request.Status,
+            RoleId = request.RoleId,
+            CreatedFrom = request.CreatedFrom,
+            CreatedTo = request.CreatedTo,
+            LastLoginFrom = request.LastLoginFrom,
+            LastLoginTo = request.LastLoginTo,
+            PageNumber = 1,
+            PageSize = 50000
+        });
+        var rows = users.Result!.Items
+            .Select(u => new { u.Id, u.FirstName, u.LastName, u.Email, u.PhoneNumber, u.Status, Roles = string.Join(", ", u.Roles), u.CreatedDate })
+            .ToList();
+
         var result = new Response<byte[]>
         {
-            Result = Array.Empty<byte>()
+            Result = _reportRenderer.RenderReport("Iam/UserListing.rdlc", "UserListing", rows, request.ExportFormat.Trim().ToUpperInvariant())
         };
 
         _logger.LogInformation(message: $"{"ExportUsersAsync"} Method Executed");
@@ -1064,6 +1106,34 @@ public class AccountService : IAccountService
             Message = "Fectched Successfully",
             Result = res
         };
+    }
+
+    /// <summary>
+    /// Sets the columns GetUsers derives the status from and logs the change; false for an unknown status.
+    /// Locked is the state five failed sign-ins leave, which LoginAsync refuses.
+    /// </summary>
+    private bool SetUserStatus(User user, string status)
+    {
+        switch (status.ToLower())
+        {
+            case "active":
+                (user.EmailConfirmed, user.LockoutEnabled, user.LockoutEnd, user.AccessFailedCount) = (true, false, null, 0);
+                break;
+            case "locked":
+                (user.LockoutEnabled, user.LockoutEnd, user.AccessFailedCount) = (true, DateTime.UtcNow.AddMinutes(30), 5);
+                break;
+            case "disabled":
+                (user.LockoutEnabled, user.LockoutEnd) = (true, null);
+                break;
+            case "invited":
+                user.EmailConfirmed = false;
+                break;
+            default:
+                return false;
+        }
+        _auditService.LogAudit("Information", $"User '{user.UserName}' status changed to {status}", "ChangeUserStatus", "AccountService",
+            properties: JsonConvert.SerializeObject(new { ResourceId = user.Id, Status = status }));
+        return true;
     }
 
     private async Task<bool> UnLockAccount(User user)
@@ -1275,7 +1345,25 @@ public class AccountService : IAccountService
         _auditService.LogMethodAudit(request);
         _logger.LogInformation(message: "GetUserActivityAsync Method Running");
 
-        var response = new ResponseListDto<GetUserActivityResponseDto>();
+        var query = _systemLogRepository.TableNoTracking.Where(l => l.UserId == request.UserId);
+        var totalCount = await query.CountAsync();
+        var response = new ResponseListDto<GetUserActivityResponseDto>
+        {
+            Items = await query
+                .OrderByDescending(l => l.CreatedDate)
+                .PageBy(request.PageNumber, request.PageSize)
+                .Select(l => new GetUserActivityResponseDto
+                {
+                    Id = l.Id,
+                    Action = l.Action,
+                    Details = l.Message,
+                    IpAddress = l.IpAddress,
+                    UserAgent = l.UserAgent,
+                    Timestamp = l.CreatedDate
+                })
+                .ToListAsync(),
+            PaginationInfo = PaginationHelper.CreatePaginationResponse(request.PageNumber, totalCount, request.PageSize)
+        };
 
         _logger.LogInformation(message: $"{"GetUserActivityAsync"} Method Executed");
         return new Response<ResponseListDto<GetUserActivityResponseDto>>
@@ -1295,6 +1383,18 @@ public class AccountService : IAccountService
     {
         _auditService.LogMethodAudit(request);
         _logger.LogInformation(message: "ChangeUserStatusAsync Method Running");
+
+        var user = await _userRepository.TableNoTracking
+            .FirstOrDefaultAsync(u => u.Id == request.UserId && u.TenantId == _currentUser.TenantId);
+        if (user == null)
+        {
+            return new Response<bool> { IsSuccess = false, Message = "Not Found", Result = false };
+        }
+        if (!SetUserStatus(user, request.Status))
+        {
+            return new Response<bool> { IsSuccess = false, Message = "Invalid status. Allowed values: Active, Locked, Disabled", Result = false };
+        }
+        await _userRepository.Update(user);
 
         _logger.LogInformation(message: $"{"ChangeUserStatusAsync"} Method Executed");
         return new Response<bool>
@@ -1326,11 +1426,14 @@ public class AccountService : IAccountService
             };
         }
 
+        var comment = await _userCommentRepository.AddAndGetId(new UserComment { UserId = request.UserId, Comment = request.Comment });
+
         _logger.LogInformation(message: $"{"AddUserCommentAsync"} Method Executed");
         return new Response<GetUserCommentResponseDto>
         {
             IsSuccess = true,
-            Message = "Created Successfully"
+            Message = "Created Successfully",
+            Result = _mapper.Map<GetUserCommentResponseDto>(comment)
         };
     }
 
@@ -1344,7 +1447,16 @@ public class AccountService : IAccountService
         _auditService.LogMethodAudit(new { userId });
         _logger.LogInformation(message: "GetUserCommentsAsync Method Running");
 
-        var response = new ResponseListDto<GetUserCommentResponseDto>();
+        var comments = await _userCommentRepository.TableNoTracking
+            .Where(c => c.UserId == userId)
+            .OrderByDescending(c => c.CreatedDate)
+            .ProjectTo<GetUserCommentResponseDto>(_mapper.ConfigurationProvider)
+            .ToListAsync();
+        var response = new ResponseListDto<GetUserCommentResponseDto>
+        {
+            Items = comments,
+            PaginationInfo = PaginationHelper.CreatePaginationResponse(1, comments.Count, comments.Count)
+        };
 
         _logger.LogInformation(message: $"{"GetUserCommentsAsync"} Method Executed");
         return new Response<ResponseListDto<GetUserCommentResponseDto>>

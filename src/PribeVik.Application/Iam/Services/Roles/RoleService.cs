@@ -123,17 +123,17 @@ public class RoleService : IRoleService
     }
 
     /// <summary>
-    /// Only blocks the super administrator role; for any other role it reports "Activated" without
-    /// changing anything.
+    /// Toggles the role's IsActive; the super administrator role is blocked.
     /// </summary>
     public async Task<Response<bool>> ActivateDeactivateRole(long Id)
     {
 
         _logger.LogInformation("ActivateDeactivateRole Method Running");
         long tenantId = _currentUserService.TenantId;
-        // Returns null when no role with this Id exists in the tenant, and the Name access on the
-        // next line then throws.
+        // Returns null when no role with this Id exists in the tenant.
         var rolesResult = await _roleRepository.TableNoTracking.FirstOrDefaultAsync(x => x.Id == Id && x.TenantId == tenantId);
+        if (rolesResult == null)
+            return new Response<bool> { IsSuccess = false, Message = "Not Found", Result = false };
         if (rolesResult.Name == EnumHelper.DescriptionAttr(RolesEnum.SuperAdmin))
             return new Response<bool>
             {
@@ -142,11 +142,14 @@ public class RoleService : IRoleService
                 Result = false
             };
 
+        rolesResult.IsActive = !rolesResult.IsActive;
+        await _roleRepository.Update(rolesResult);
+
         _logger.LogInformation("ActivateDeactivateRole Method Executed");
         return new Response<bool>
         {
             IsSuccess = true,
-            Message = "Activated",
+            Message = rolesResult.IsActive ? "Activated" : "Deactivated",
             Result = true
         };
     }
