@@ -35,6 +35,7 @@ services.AddEsmModule(configuration);
 
 services.AddInfrastructure(configuration);
 services.AddScoped<IReportRenderer, ReportRenderer>();
+services.AddScoped<IExternalTokenValidator, ExternalTokenValidator>();
 
 var applicationAssembly = typeof(IamModuleServiceCollectionExtensions).Assembly;
 services.AddAutoMapper(_ => { }, applicationAssembly);
