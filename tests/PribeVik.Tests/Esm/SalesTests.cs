@@ -1,5 +1,4 @@
 using System.Net.Http.Json;
-using Microsoft.Extensions.DependencyInjection;
 using PribeVik.Application.Crm.Services.Customers.Dtos;
 using PribeVik.Application.Esm.Services.Bookings.Dtos;
 using PribeVik.Application.Esm.Services.Dealers.Dtos;
@@ -13,7 +12,6 @@ using PribeVik.Application.Esm.Services.PlotFileUserAllocations.Dtos;
 using PribeVik.Application.Esm.Services.PlotFiles.Dtos;
 using PribeVik.Application.Esm.Services.PlotSizes.Dtos;
 using PribeVik.Application.Esm.Services.Vouchers.Dtos;
-using PribeVik.Application.Iam.Interfaces;
 using PribeVik.Common.Models.Responses;
 using PribeVik.Tests.Crm;
 
@@ -179,9 +177,7 @@ public class SalesTests(ApiFactory api) : IClassFixture<ApiFactory>
         Task<Response<CreateDealerResDto>> Create() => CrmHttp.SendAsync<CreateDealerResDto>(client, HttpMethod.Post, "api/Dealer/CreateDealer", CrmHttp.Form(fields));
 
         Assert.Equal("Dealer role is not configured. Please contact administrator.", (await Create()).Message);
-        var tenantId = (await api.LoginAsync(api.AdminEmail, api.DefaultPassword)).Result!.TenantId;
-        using (var scope = api.Services.CreateScope())
-            await scope.ServiceProvider.GetRequiredService<IIdentityService>().CreateRoleAsync("Dealer", tenantId);
+        Assert.True((await client.PostAsync<bool>("api/Role/CreateRole", new { RoleName = "Dealer", Permissions = Array.Empty<object>() })).IsSuccess);
 
         var dealer = await Create();
         Assert.True(dealer.IsSuccess, dealer.Message);
