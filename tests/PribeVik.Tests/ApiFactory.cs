@@ -81,4 +81,12 @@ public static class HttpClientJson
 
     public static async Task<Response<T>> GetAsync<T>(this HttpClient client, string url)
         => (await client.GetFromJsonAsync<Response<T>>(url))!;
+
+    /// <summary>Sends the body as it is when it is HttpContent (a form), else as JSON.</summary>
+    public static async Task<Response<T>> SendAsync<T>(this HttpClient client, HttpMethod method, string url, object? body = null)
+    {
+        var content = body as HttpContent ?? (body == null ? null : JsonContent.Create(body));
+        var response = await client.SendAsync(new HttpRequestMessage(method, url) { Content = content });
+        return (await response.Content.ReadFromJsonAsync<Response<T>>())!;
+    }
 }

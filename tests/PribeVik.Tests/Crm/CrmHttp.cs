@@ -5,9 +5,6 @@ namespace PribeVik.Tests.Crm;
 
 public static class CrmHttp
 {
-    public static async Task<Response<T>> SendAsync<T>(this HttpClient client, HttpMethod method, string url, HttpContent? content = null)
-        => (await (await client.SendAsync(new HttpRequestMessage(method, url) { Content = content })).Content.ReadFromJsonAsync<Response<T>>())!;
-
     public static Task<Response<T>> PutAsync<T>(this HttpClient client, string url, object body)
         => client.SendAsync<T>(HttpMethod.Put, url, JsonContent.Create(body));
 

@@ -26,7 +26,7 @@ public class SalesTests(ApiFactory api) : IClassFixture<ApiFactory>
     private async Task<long> CustomerAsync(HttpClient client)
     {
         var cnic = CrmHttp.Unique();
-        var created = await CrmHttp.SendAsync<CreateCustomerResDto>(client, HttpMethod.Post, "api/Customer/CreateCustomer",
+        var created = await client.SendAsync<CreateCustomerResDto>(HttpMethod.Post, "api/Customer/CreateCustomer",
             CrmHttp.Form(new { FirstName = "Owner" + cnic, LastName = "Khan", CNIC = cnic, CustomerTypeId = 1 }));
         return created.Result!.Id;
     }
@@ -174,7 +174,7 @@ public class SalesTests(ApiFactory api) : IClassFixture<ApiFactory>
         var client = await api.SignedInClientAsync();
         var email = $"dealer{CrmHttp.Unique()}@test.local";
         var fields = new { FirstName = "Dan", LastName = "Dealer", UserEmail = email, UserFirstName = "Dan", UserPassword = "Dealer@123" };
-        Task<Response<CreateDealerResDto>> Create() => CrmHttp.SendAsync<CreateDealerResDto>(client, HttpMethod.Post, "api/Dealer/CreateDealer", CrmHttp.Form(fields));
+        Task<Response<CreateDealerResDto>> Create() => client.SendAsync<CreateDealerResDto>(HttpMethod.Post, "api/Dealer/CreateDealer", CrmHttp.Form(fields));
 
         Assert.Equal("Dealer role is not configured. Please contact administrator.", (await Create()).Message);
         Assert.True((await client.PostAsync<bool>("api/Role/CreateRole", new { RoleName = "Dealer", Permissions = Array.Empty<object>() })).IsSuccess);
@@ -186,7 +186,7 @@ public class SalesTests(ApiFactory api) : IClassFixture<ApiFactory>
 
         var id = dealer.Result!.Id;
         Assert.Equal(email, (await client.GetAsync<GetDealerResDto>($"api/Dealer/GetDealerById?id={id}")).Result!.Users!.Single().Email);
-        Assert.True((await CrmHttp.SendAsync<bool>(client, HttpMethod.Put, $"api/Dealer/UpdateDealer/{id}", CrmHttp.Form(new { FirstName = "Daniel", IsActive = true }))).Result);
+        Assert.True((await client.SendAsync<bool>(HttpMethod.Put, $"api/Dealer/UpdateDealer/{id}", CrmHttp.Form(new { FirstName = "Daniel", IsActive = true }))).Result);
         Assert.Single((await client.GetAsync<ResponseListDto<GetDealerListResDto>>("api/Dealer/GetDealers?keyword=Daniel")).Result!.Items);
         Assert.Contains("Daniel", await (await client.GetAsync("api/Dealer/DownloadDealerReport")).Content.ReadAsStringAsync());
         Assert.True((await client.DeleteJsonAsync($"api/Dealer/DeleteDealer/{id}")).Result);

@@ -1,4 +1,3 @@
-#nullable disable
 using System.Collections.Generic;
 
 namespace PribeVik.Application.Ten.Services.Dtos

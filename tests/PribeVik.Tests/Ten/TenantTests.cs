@@ -207,12 +207,3 @@ public class TenantTests(ApiFactory api) : IClassFixture<ApiFactory>
         Assert.Equal("Not Found", (await admin.SendAsync<bool>(HttpMethod.Delete, $"api/Screen/DeleteScreen/{id}")).Message);
     }
 }
-
-public static class HttpClientSend
-{
-    public static async Task<Response<T>> SendAsync<T>(this HttpClient client, HttpMethod method, string url, object? body = null)
-    {
-        var response = await client.SendAsync(new HttpRequestMessage(method, url) { Content = body == null ? null : JsonContent.Create(body) });
-        return (await response.Content.ReadFromJsonAsync<Response<T>>())!;
-    }
-}
