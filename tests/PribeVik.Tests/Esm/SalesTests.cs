@@ -90,6 +90,8 @@ public class SalesTests(ApiFactory api) : IClassFixture<ApiFactory>
         Assert.Equal([(owners[0], "Primary", 50m), (owners[1], "Joint", 50m)], read.Customers!.Select(c => (c.CustomerId, c.OwnershipRoleName, c.SharePct)));
         var list = await client.GetAsync<ResponseListDto<GetBookingListResDto>>($"api/Booking/GetBookings?plotFileId={read.PlotFileId}");
         Assert.Equal(1_100_000m, list.Result!.Items.Single().PaidUnpaidSummary!.TotalUnpaid);
+        var customer = (await client.GetAsync<GetCustomerResDto>($"api/Customer/GetCustomerById?id={owners[1]}")).Result!;
+        Assert.Equal(bookingId, Assert.Single(customer.PurchasedBookings).BookingId);
     }
 
     [Fact]
