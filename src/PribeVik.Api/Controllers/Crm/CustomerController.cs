@@ -25,12 +25,7 @@ public class CustomerController : ControllerBase
 
     [HttpGet]
     public async Task<IActionResult> DownloadCustomerReport([FromQuery] CustomerReportRequestDto request)
-    {
-        var response = await _service.DownloadCustomerReportAsync(request);
-        if (!response.IsSuccess) return Ok(response);
-        var (contentType, extension) = ReportFile.For(request.Format ?? "pdf");
-        return File(response.Result!, contentType, "CustomerListing" + extension);
-    }
+        => this.Report(await _service.DownloadCustomerReportAsync(request), request.Format ?? "pdf", "CustomerListing");
 
     [HttpPut("{id}")]
     public async Task<IActionResult> UpdateCustomer(long id, [FromForm] UpdateCustomerReqDto request) => Ok(await _service.UpdateCustomerAsync(id, request));

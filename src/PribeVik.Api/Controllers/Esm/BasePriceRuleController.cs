@@ -28,11 +28,7 @@ public class BasePriceRuleController : ControllerBase
 
     [HttpGet]
     public async Task<IActionResult> DownloadBasePriceRuleReport([FromQuery] BasePriceRuleReportRequestDto request)
-    {
-        var response = await _service.DownloadBasePriceRuleReportAsync(request);
-        var (contentType, extension) = ReportFile.For(request.Format);
-        return response.IsSuccess ? File(response.Result!, contentType, "BasePriceRuleListing" + extension) : Ok(response);
-    }
+        => this.Report(await _service.DownloadBasePriceRuleReportAsync(request), request.Format, "BasePriceRuleListing");
 
     [HttpPut("{id}")]
     public async Task<IActionResult> UpdateBasePriceRule(long id, [FromBody] UpdateBasePriceRuleReqDto request) => Ok(await _service.UpdateBasePriceRuleAsync(id, request));

@@ -34,9 +34,5 @@ public class BlockController : ControllerBase
 
     [HttpGet]
     public async Task<IActionResult> DownloadBlockReport([FromQuery] BlockReportRequestDto request)
-    {
-        var response = await _service.DownloadBlockReportAsync(request);
-        var (contentType, extension) = ReportFile.For(request.Format);
-        return response.IsSuccess ? File(response.Result!, contentType, "BlockListing" + extension) : Ok(response);
-    }
+        => this.Report(await _service.DownloadBlockReportAsync(request), request.Format, "BlockListing");
 }

@@ -28,11 +28,7 @@ public class BlockStreetController : ControllerBase
 
     [HttpGet]
     public async Task<IActionResult> DownloadBlockStreetReport([FromQuery] BlockStreetReportRequestDto request)
-    {
-        var response = await _service.DownloadBlockStreetReportAsync(request);
-        var (contentType, extension) = ReportFile.For(request.Format);
-        return response.IsSuccess ? File(response.Result!, contentType, "BlockStreetListing" + extension) : Ok(response);
-    }
+        => this.Report(await _service.DownloadBlockStreetReportAsync(request), request.Format, "BlockStreetListing");
 
     [HttpPut("{id}")]
     public async Task<IActionResult> UpdateBlockStreet(long id, [FromBody] UpdateBlockStreetReqDto request) => Ok(await _service.UpdateBlockStreetAsync(id, request));

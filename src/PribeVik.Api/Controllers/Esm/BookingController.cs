@@ -28,19 +28,11 @@ public class BookingController : ControllerBase
 
     [HttpGet]
     public async Task<IActionResult> DownloadBookingReport([FromQuery] BookingReportRequestDto request)
-    {
-        var response = await _service.DownloadBookingReportAsync(request);
-        var (contentType, extension) = ReportFile.For(request.Format);
-        return response.IsSuccess ? File(response.Result!, contentType, "BookingListing" + extension) : Ok(response);
-    }
+        => this.Report(await _service.DownloadBookingReportAsync(request), request.Format, "BookingListing");
 
     [HttpGet]
     public async Task<IActionResult> DownloadBookingDetailForm([FromQuery] long bookingId, [FromQuery] string format)
-    {
-        var response = await _service.DownloadBookingDetailFormAsync(bookingId, format);
-        var (contentType, extension) = ReportFile.For(format);
-        return response.IsSuccess ? File(response.Result!, contentType, "BookingDetailForm" + extension) : Ok(response);
-    }
+        => this.Report(await _service.DownloadBookingDetailFormAsync(bookingId, format), format, "BookingDetailForm");
 
     [HttpPut("{id}")]
     public async Task<IActionResult> UpdateBooking(long id, [FromBody] UpdateBookingReqDto request) => Ok(await _service.UpdateBookingAsync(id, request));

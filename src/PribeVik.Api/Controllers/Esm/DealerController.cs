@@ -28,11 +28,7 @@ public class DealerController : ControllerBase
 
     [HttpGet]
     public async Task<IActionResult> DownloadDealerReport([FromQuery] DealerReportRequestDto request)
-    {
-        var response = await _service.DownloadDealerReportAsync(request);
-        var (contentType, extension) = ReportFile.For(request.Format);
-        return response.IsSuccess ? File(response.Result!, contentType, "DealerListing" + extension) : Ok(response);
-    }
+        => this.Report(await _service.DownloadDealerReportAsync(request), request.Format, "DealerListing");
 
     [HttpPut("{id}")]
     public async Task<IActionResult> UpdateDealer(long id, [FromForm] UpdateDealerReqDto request) => Ok(await _service.UpdateDealerAsync(id, request));

@@ -28,11 +28,7 @@ public class MapController : ControllerBase
 
     [HttpGet]
     public async Task<IActionResult> DownloadMapReport([FromQuery] MapReportRequestDto request)
-    {
-        var response = await _service.DownloadMapReportAsync(request);
-        var (contentType, extension) = ReportFile.For(request.Format);
-        return response.IsSuccess ? File(response.Result!, contentType, "MapListing" + extension) : Ok(response);
-    }
+        => this.Report(await _service.DownloadMapReportAsync(request), request.Format, "MapListing");
 
     [HttpPut("{id}")]
     public async Task<IActionResult> UpdateMap(long id, [FromBody] UpdateMapReqDto request) => Ok(await _service.UpdateMapAsync(id, request));

@@ -28,11 +28,7 @@ public class PlotFileController : ControllerBase
 
     [HttpGet]
     public async Task<IActionResult> DownloadPlotFileReport([FromQuery] PlotFileReportRequestDto request)
-    {
-        var response = await _service.DownloadPlotFileReportAsync(request);
-        var (contentType, extension) = ReportFile.For(request.Format);
-        return response.IsSuccess ? File(response.Result!, contentType, "PlotFileListing" + extension) : Ok(response);
-    }
+        => this.Report(await _service.DownloadPlotFileReportAsync(request), request.Format, "PlotFileListing");
 
     [HttpPut("{id}")]
     public async Task<IActionResult> UpdatePlotFile(long id, [FromBody] UpdatePlotFileReqDto request) => Ok(await _service.UpdatePlotFileAsync(id, request));

@@ -28,11 +28,7 @@ public class PlotSizeController : ControllerBase
 
     [HttpGet]
     public async Task<IActionResult> DownloadPlotSizeReport([FromQuery] PlotSizeReportRequestDto request)
-    {
-        var response = await _service.DownloadPlotSizeReportAsync(request);
-        var (contentType, extension) = ReportFile.For(request.Format);
-        return response.IsSuccess ? File(response.Result!, contentType, "PlotSizeListing" + extension) : Ok(response);
-    }
+        => this.Report(await _service.DownloadPlotSizeReportAsync(request), request.Format, "PlotSizeListing");
 
     [HttpPut("{id}")]
     public async Task<IActionResult> UpdatePlotSize(long id, [FromBody] UpdatePlotSizeReqDto request) => Ok(await _service.UpdatePlotSizeAsync(id, request));

@@ -28,11 +28,7 @@ public class PremiumRuleController : ControllerBase
 
     [HttpGet]
     public async Task<IActionResult> DownloadPremiumRuleReport([FromQuery] PremiumRuleReportRequestDto request)
-    {
-        var response = await _service.DownloadPremiumRuleReportAsync(request);
-        var (contentType, extension) = ReportFile.For(request.Format);
-        return response.IsSuccess ? File(response.Result!, contentType, "PremiumRuleListing" + extension) : Ok(response);
-    }
+        => this.Report(await _service.DownloadPremiumRuleReportAsync(request), request.Format, "PremiumRuleListing");
 
     [HttpPut("{id}")]
     public async Task<IActionResult> UpdatePremiumRule(long id, [FromBody] UpdatePremiumRuleReqDto request) => Ok(await _service.UpdatePremiumRuleAsync(id, request));

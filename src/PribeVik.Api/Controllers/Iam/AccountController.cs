@@ -58,11 +58,7 @@ public class AccountController : ControllerBase
 
     [HttpGet]
     public async Task<IActionResult> ExportUsers([FromQuery] ExportUsersRequestDto request)
-    {
-        var response = await _service.ExportUsersAsync(request);
-        var (contentType, extension) = ReportFile.For(request.ExportFormat);
-        return response.IsSuccess && response.Result != null ? File(response.Result, contentType, $"Users{extension}") : Ok(response);
-    }
+        => this.Report(await _service.ExportUsersAsync(request), request.ExportFormat, "Users");
 
     [HttpDelete("{userId}")]
     public async Task<IActionResult> DeleteUser(long? userId) => Ok(await _service.DeleteUser(userId));
