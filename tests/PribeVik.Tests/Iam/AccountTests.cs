@@ -1,6 +1,8 @@
 using System.Net;
 using System.Net.Http.Json;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
+using PribeVik.Application.Common.Interfaces;
 using PribeVik.Application.Iam.Interfaces;
 using PribeVik.Application.Iam.Services.Accounts.Dto;
 using PribeVik.Application.Ten.Interfaces;
@@ -111,6 +113,17 @@ public class AccountTests(ApiFactory api) : IClassFixture<ApiFactory>
         for (var i = 0; i < 5; i++)
             Assert.Equal("Invalid Credentials", (await api.LoginAsync(email, "Wrong12345")).Message);
 
+        Assert.Equal("Account Locked", (await api.LoginAsync(email, api.DefaultPassword)).Message);
+
+        // Once the lock has run out, the next failure locks the account again.
+        using (var scope = api.Services.CreateScope())
+        {
+            var users = scope.ServiceProvider.GetRequiredService<IRepository<User>>();
+            var user = await users.TableNoTracking.SingleAsync(u => u.Email == email);
+            user.LockoutEnd = DateTime.UtcNow.AddMinutes(-1);
+            await users.Update(user);
+        }
+        Assert.Equal("Invalid Credentials", (await api.LoginAsync(email, "Wrong12345")).Message);
         Assert.Equal("Account Locked", (await api.LoginAsync(email, api.DefaultPassword)).Message);
     }
 

@@ -3,6 +3,7 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text;
 using Microsoft.Extensions.DependencyInjection;
+using PribeVik.Application.Common.Interfaces;
 using PribeVik.Application.Iam.Interfaces;
 using PribeVik.Application.Iam.Services.Accounts.Dto;
 using PribeVik.Application.Iam.Services.AuditLogs.Dto;
@@ -11,6 +12,7 @@ using PribeVik.Application.Iam.Services.Roles.Dto;
 using PribeVik.Application.Ten.Interfaces;
 using PribeVik.Application.Ten.Services.Dtos;
 using PribeVik.Common.Models.Responses;
+using PribeVik.Domain.Entities.Cosmos;
 using PribeVik.Domain.Iam.Entities;
 
 namespace PribeVik.Tests.Iam;
@@ -135,11 +137,13 @@ public class IamTests(ApiFactory api) : IClassFixture<ApiFactory>
     [Fact]
     public async Task ActivateDeactivateUser_TogglesUser_DeleteUserHidesIt()
     {
-        var (admin, id, _) = await NewUser();
+        var (admin, id, email) = await NewUser();
         await Put<bool>(admin, "api/Account/ChangeUserStatus", new { UserId = id, Status = "Active" });
 
         Assert.Equal("Deactivated", (await Put<bool>(admin, $"api/Account/ActivateDeactivateUser/{id}")).Message);
+        Assert.Equal("Account Locked", (await api.LoginAsync(email, api.DefaultPassword)).Message);
         Assert.Equal("Activated", (await Put<bool>(admin, $"api/Account/ActivateDeactivateUser/{id}")).Message);
+        Assert.True((await api.LoginAsync(email, api.DefaultPassword)).IsSuccess);
         Assert.True((await Delete(admin, $"api/Account/DeleteUser/{id}")).Result);
         Assert.Equal("Not Found", (await admin.GetAsync<RegistrationRequestDto>($"api/Account/GetUserDetailsByUserId?userId={id}")).Message);
     }
@@ -192,6 +196,9 @@ public class IamTests(ApiFactory api) : IClassFixture<ApiFactory>
         Assert.True((await admin.PostAsync<bool>("api/Role/CreateRole", new { RoleName = "Editor", Description = "Edits" })).IsSuccess);
         Assert.Equal("Duplicate Record", (await admin.PostAsync<bool>("api/Role/CreateRole", new { RoleName = "editor" })).Message);
         Assert.False((await admin.PostAsync<bool>("api/Role/CreateRole", new { RoleName = "Super Admin" })).IsSuccess);
+        var superAdminId = (await admin.GetAsync<ResponseListDto<GetRolesResponseDto>>("api/Role/GetRoles?Keyword=Super Admin")).Result!.Items.Single().Id;
+        Assert.Equal("You cannot manipulate Super Admin", (await admin.PostAsync<bool>("api/Role/CreateRole", new { Id = superAdminId, RoleName = "Chief" })).Message);
+        Assert.Equal("Not Found", (await admin.PostAsync<bool>("api/Role/CreateRole", new { Id = 99999, RoleName = "Ghost" })).Message);
         var id = (await admin.GetAsync<ResponseListDto<GetRolesResponseDto>>("api/Role/GetRoles?Keyword=Editor")).Result!.Items.Single().Id;
 
         Assert.True((await admin.PostAsync<bool>("api/Role/CreateRole", new { Id = id, RoleName = "Reviewer" })).IsSuccess);
@@ -222,6 +229,12 @@ public class IamTests(ApiFactory api) : IClassFixture<ApiFactory>
         var listed = (await admin.GetAsync<ResponseListDto<GetRoleScreenPermissionListResponseDto>>($"api/RoleScreenPermission/GetRoleScreenPermissions?RoleId={roleId}")).Result!.Items.Single();
         Assert.Equal((true, true, false), (listed.CanView, listed.CanEdit, listed.CanDelete));
 
+        await admin.PostAsync<bool>("api/Role/CreateRole", new { RoleName = "Accountant" });
+        var otherRoleId = (await admin.GetAsync<ResponseListDto<GetRolesResponseDto>>("api/Role/GetRoles?Keyword=Accountant")).Result!.Items.Single().Id;
+        await admin.PostAsync<GetRoleScreenPermissionResponseDto>("api/RoleScreenPermission/CreateRoleScreenPermission", new { RoleId = otherRoleId, ScreenId = 1, CanView = true });
+        var byRoleName = (await admin.GetAsync<ResponseListDto<GetRoleScreenPermissionListResponseDto>>("api/RoleScreenPermission/GetRoleScreenPermissions?ScreenId=1&SortBy=RoleName&SortOrder=true&PageSize=100")).Result!.Items;
+        Assert.Equal(["Accountant", "Auditor"], byRoleName.Where(p => p.RoleId == roleId || p.RoleId == otherRoleId).Select(p => p.RoleName));
+
         Assert.True((await Delete(admin, $"api/RoleScreenPermission/DeleteRoleScreenPermission/{created.Id}")).Result);
         Assert.Equal("Not Found", (await admin.GetAsync<GetRoleScreenPermissionResponseDto>($"api/RoleScreenPermission/GetRoleScreenPermissionById?id={created.Id}")).Message);
     }
@@ -238,6 +251,13 @@ public class IamTests(ApiFactory api) : IClassFixture<ApiFactory>
         Assert.Contains(logs, l => l.Action == "UserLogin" && l.Details == $"User '{api.AdminEmail}' logged in successfully");
         Assert.Contains(logs, l => l.Action == "GetProfileSettings" && l.Details == "AccountService.GetProfileSettings invoked");
         Assert.DoesNotContain(logs, l => l.Action == "MoveNext");
+
+        // A Debug entry shows as success, so the success filter returns it.
+        var tenantId = (await api.LoginAsync(api.AdminEmail, api.DefaultPassword)).Result!.TenantId;
+        using (var scope = api.Services.CreateScope())
+            await scope.ServiceProvider.GetRequiredService<IRepository<SystemLog>>().Add(new SystemLog { Level = "Debug", Message = "probe", Action = "DebugProbe", TenantId = tenantId });
+        var success = (await admin.GetAsync<ResponseListDto<GetAuditLogResponseDto>>("api/AuditLog/GetAuditLogs?Status=success&Action=DebugProbe")).Result!.Items;
+        Assert.Equal("success", Assert.Single(success).Status);
     }
 
     [Fact]

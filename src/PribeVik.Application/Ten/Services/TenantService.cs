@@ -126,9 +126,8 @@ namespace PribeVik.Application.Ten.Services
             }
             catch (Exception ex)
             {
-                // Also reached when seeding throws after Add, so a failed response here can leave
-                // the tenant row in place. Role errors never arrive here because
-                // CreateDefaultRolesForTenant logs them and does not rethrow.
+                // Also reached when role creation or seeding throws after Add, so a failed response
+                // here can leave the tenant row in place.
                 _logger.LogError(ex, $"{nameof(CreateTenantAsync)} - Error creating tenant");
                 return new Response<CreateTenantResDto>
                 {
@@ -536,8 +535,8 @@ namespace PribeVik.Application.Ten.Services
         }
 
         /// <summary>
-        /// Ensures the Admin and User roles exist for the tenant. Errors are logged and swallowed
-        /// so tenant creation still succeeds.
+        /// Ensures the Admin and User roles exist for the tenant. Errors are logged and rethrown,
+        /// so tenant creation reports the failure.
         /// </summary>
         private async Task CreateDefaultRolesForTenant(long tenantId)
         {
@@ -563,6 +562,7 @@ namespace PribeVik.Application.Ten.Services
             catch (Exception ex)
             {
                 _logger.LogError(ex, $"Error creating default roles for tenant {tenantId}");
+                throw;
             }
         }
     }

@@ -103,7 +103,7 @@ public class AccountService : IAccountService
 
         var userCopy = _mapper.Map<User>(user);
 
-        if (user.AccessFailedCount >= 5 && user.LockoutEnabled && user.LockoutEnd != null && user.LockoutEnd > DateTime.UtcNow)
+        if (user.LockoutEnabled && user.LockoutEnd != null && user.LockoutEnd > DateTime.UtcNow)
         {
             _logger.LogInformation(message: $"{"LoginAsync"} Method Executed {"Account Locked"}");
             LogLoginAttempt(user, _currentUser.TenantId, false, "Account locked");
@@ -147,7 +147,7 @@ public class AccountService : IAccountService
         else
         {
             userCopy.AccessFailedCount += 1;
-            if(userCopy.AccessFailedCount == 5)
+            if(userCopy.AccessFailedCount >= 5)
             {
                 userCopy.LockoutEnd = DateTime.UtcNow.AddMinutes(30);
                 userCopy.LockoutEnabled = true;
@@ -256,7 +256,11 @@ public class AccountService : IAccountService
         else
         {
             user = await _identityService.FindByIdAsync(request.Id.Value);
-            if (user != null)
+            if (user == null)
+            {
+                return new Response { IsSuccess = false, Message = "Not Found" };
+            }
+            else
             {
                 request.Email = user.Email;
                 _mapper.Map(request, user);
@@ -655,7 +659,7 @@ public class AccountService : IAccountService
         {
             IsSuccess = false,
             Message = "Invalid Credentials",
-            Result = true
+            Result = false
         };
     }
 
@@ -853,7 +857,7 @@ public class AccountService : IAccountService
                 .Select(ur => ur.UserId).Distinct()
                 .ToListAsync();
 
-            query = query.WhereIf(userIdsWithRole.Any(), u => userIdsWithRole.Contains(u.Id));
+            query = query.Where(u => userIdsWithRole.Contains(u.Id));
         }
 
         var totalCount = await query.CountAsync();

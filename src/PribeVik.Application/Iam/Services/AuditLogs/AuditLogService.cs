@@ -63,12 +63,11 @@ public class AuditLogService : IAuditLogService
                 var statusLower = request.Status.ToLower();
                 if (statusLower == "success")
                 {
-                    query = query.Where(log => log.Level == "Information");
+                    // Every level other than the three failed ones, Debug included, shows as "success".
+                    query = query.Where(log => log.Level != "Error" && log.Level != "Warning" && log.Level != "Critical");
                 }
                 else if (statusLower == "failed")
                 {
-                    // Levels outside these four, such as Debug, count as "success" in the mapping
-                    // below, but this filter does not return them under "success".
                     query = query.Where(log => log.Level == "Error" || log.Level == "Warning" || log.Level == "Critical");
                 }
             }

@@ -144,8 +144,8 @@ public class RoleScreenPermissionService : IRoleScreenPermissionService
         // falls back to Id.
         request.SortBy = request.SortBy switch
         {
-            nameof(GetRoleScreenPermissionListResponseDto.RoleName) => nameof(GetRoleScreenPermissionListResponseDto.RoleName),
-            nameof(GetRoleScreenPermissionListResponseDto.ScreenName) => nameof(GetRoleScreenPermissionListResponseDto.ScreenName),
+            nameof(GetRoleScreenPermissionListResponseDto.RoleName) => "Role.Name",
+            nameof(GetRoleScreenPermissionListResponseDto.ScreenName) => "Screen.Name",
             nameof(GetRoleScreenPermissionListResponseDto.CreatedDate) => nameof(GetRoleScreenPermissionListResponseDto.CreatedDate),
             _ => nameof(GetRoleScreenPermissionListResponseDto.Id)
         };

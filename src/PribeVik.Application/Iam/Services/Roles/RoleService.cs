@@ -86,6 +86,15 @@ public class RoleService : IRoleService
             role = await _roleRepository.TableNoTracking
                 .Where(x => (x.TenantId == _currentUserService.TenantId) && (x.Id == request.Id))
                 .FirstOrDefaultAsync();
+            if (role == null)
+                return new Response<bool> { IsSuccess = false, Message = "Not Found", Result = false };
+            if (role.Name == EnumHelper.DescriptionAttr(RolesEnum.SuperAdmin))
+                return new Response<bool>
+                {
+                    IsSuccess = false,
+                    Message = $"You cannot manipulate {EnumHelper.DescriptionAttr(RolesEnum.SuperAdmin)}",
+                    Result = false
+                };
             role.Description = request.Description;
             role.Name = request.RoleName;
             role.NormalizedName = request.RoleName;
