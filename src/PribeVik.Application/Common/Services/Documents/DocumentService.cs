@@ -42,7 +42,7 @@ namespace PribeVik.Application.Common.Services.Documents
         {
             _logger.LogInformation("CreateUpdateDocument Method Running");
 
-            if (request.File == null)
+            if (request.Id == null && request.File == null)
             {
                 return new Response<bool>
                 {
@@ -69,9 +69,10 @@ namespace PribeVik.Application.Common.Services.Documents
                     IsActive = true
                 };
 
-                await _documentRepository.AddAndGetId(document);
-
+                // The record is added only once its file is stored.
                 var createResult = await _storageService.CreateReplaceDocument(request.File, document.GeneratedName);
+                if (createResult)
+                    await _documentRepository.AddAndGetId(document);
 
                 _logger.LogInformation($"{nameof(CreateUpdateDocument)} {ApplicationConstants.METHOD_EXECUTED} - Document created with ID: {document.Id}");
 
@@ -108,19 +109,28 @@ namespace PribeVik.Application.Common.Services.Documents
                 {
                     if (request.File.FileName != document.OriginalName || request.File.Length.ToString() != document.Size || request.File.ContentType != document.Type)
                     {
-                        // Delete old file if exists
-                        if (!string.IsNullOrEmpty(document.GeneratedName))
-                        {
-                            await _storageService.DeleteDocument(document.GeneratedName);
-                        }
-
+                        var oldGeneratedName = document.GeneratedName;
                         document.GeneratedName = Guid.NewGuid().ToString() + "." + request.File.FileName.Split(".").Last();
                         document.OriginalName = request.File.FileName;
                         document.Size = request.File.Length.ToString();
                         document.Type = request.File.ContentType;
 
-                        // Upload new file to storage
-                        await _storageService.CreateReplaceDocument(request.File, document.GeneratedName);
+                        // Upload new file to storage; the old file is deleted only once the new one is stored
+                        if (!await _storageService.CreateReplaceDocument(request.File, document.GeneratedName))
+                        {
+                            return new Response<bool>
+                            {
+                                IsSuccess = false,
+                                Message = "Failed to store file",
+                                Result = false
+                            };
+                        }
+
+                        // Delete old file if exists
+                        if (!string.IsNullOrEmpty(oldGeneratedName))
+                        {
+                            await _storageService.DeleteDocument(oldGeneratedName);
+                        }
                     }
                 }
 

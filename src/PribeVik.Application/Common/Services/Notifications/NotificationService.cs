@@ -126,7 +126,7 @@ namespace PribeVik.Application.Common.Services.Notifications
         {
             var user = await _identityService.FindByIdAsync(currentUserId);
 
-            if (userIds[0] == 0 && userIds.Count == 1)
+            if (userIds.Count == 1 && userIds[0] == 0)
             {
                 await InsertUserNotification(userIds, "Scheduler", user.FirstName + " created a Deadline", entityId, identifier, EnumHelper.DescriptionAttr(NotificationTypeEnum.Warning), (int)TemplateEnum.NotificationCreated);
             }
@@ -144,7 +144,7 @@ namespace PribeVik.Application.Common.Services.Notifications
                 var user = await _identityService.FindByIdAsync(currentUserId);
                 Console.WriteLine("User by id: " + userIds + " | description: " + userIds);
 
-                if (userIds[0] != 0 || userIds.Count != 1)
+                if (userIds.Count != 1 || userIds[0] != 0)
                 {
                     await InsertUserNotification(userIds, "Scheduler", user.FirstName + " created a Reminder", null, null, EnumHelper.DescriptionAttr(NotificationTypeEnum.Info), (int)TemplateEnum.Reminder);
                 }
