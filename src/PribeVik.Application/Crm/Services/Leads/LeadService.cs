@@ -203,7 +203,7 @@ namespace PribeVik.Application.Crm.Services.Leads
             }
 
             var result = _mapper.Map<GetLeadResDto>(lead);
-            result.AssignedToUserName = lead.AssignedToUser != null
+            result.AssignedToUserName = lead.AssignedToUser != null && !string.IsNullOrWhiteSpace(lead.AssignedToUser.FirstName + lead.AssignedToUser.LastName)
                 ? $"{lead.AssignedToUser.FirstName} {lead.AssignedToUser.LastName}".Trim()
                 : lead.AssignedToUser?.UserName;
 
@@ -272,7 +272,7 @@ namespace PribeVik.Application.Crm.Services.Leads
                     Source = l.Source,
                     ProfileImageUrl = l.ProfileImageUrl,
                     AssignedToUserId = l.AssignedToUserId,
-                    AssignedToUserName = l.AssignedToUser != null
+                    AssignedToUserName = l.AssignedToUser != null && !string.IsNullOrWhiteSpace(l.AssignedToUser.FirstName + l.AssignedToUser.LastName)
                         ? $"{l.AssignedToUser.FirstName} {l.AssignedToUser.LastName}".Trim()
                         : l.AssignedToUser != null ? l.AssignedToUser.UserName : null,
                     IsActive = l.IsActive,

@@ -83,9 +83,8 @@ public class OpportunityService : IOpportunityService
         result.LeadEmail = opportunity.Lead?.Email;
         result.PipelineName = opportunity.Pipeline?.Name;
         result.PipelineStageName = opportunity.PipelineStage?.Name;
-        // The UserName fallback is only reached when AssignedToUser is null, so it always yields
-        // null.
-        result.AssignedToUserName = opportunity.AssignedToUser != null
+        // A user with neither first nor last name is shown by UserName.
+        result.AssignedToUserName = opportunity.AssignedToUser != null && !string.IsNullOrWhiteSpace(opportunity.AssignedToUser.FirstName + opportunity.AssignedToUser.LastName)
             ? $"{opportunity.AssignedToUser.FirstName} {opportunity.AssignedToUser.LastName}".Trim()
             : opportunity.AssignedToUser?.UserName;
 
@@ -159,7 +158,7 @@ public class OpportunityService : IOpportunityService
                 ActualCloseDate = o.ActualCloseDate,
                 Status = o.Status,
                 AssignedToUserId = o.AssignedToUserId,
-                AssignedToUserName = o.AssignedToUser != null 
+                AssignedToUserName = o.AssignedToUser != null && !string.IsNullOrWhiteSpace(o.AssignedToUser.FirstName + o.AssignedToUser.LastName)
                     ? (o.AssignedToUser.FirstName + " " + o.AssignedToUser.LastName).Trim() 
                     : o.AssignedToUser != null ? o.AssignedToUser.UserName : null,
                 IsActive = o.IsActive,
