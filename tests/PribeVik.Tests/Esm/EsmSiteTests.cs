@@ -97,6 +97,13 @@ public class EsmSiteTests(ApiFactory api) : IClassFixture<ApiFactory>
         Assert.True((await PutAsync<bool>(client, $"api/Map/UpdateMap/{map.Result.Id}", new { Name = map.Result.Name, Notes = "phase 2", IsActive = true })).Result);
         Assert.Contains("phase 2", await ReportAsync(client, "api/Map/DownloadMapReport?format=csv", "text/csv"));
         Assert.Single((await client.GetAsync<ResponseListDto<GetMapListResDto>>($"api/Map/GetMaps?keyword={map.Result.Name}")).Result!.Items);
+
+        // The current version moved to another map replaces that map's current version.
+        var other = await client.PostAsync<CreateMapResDto>("api/Map/CreateMap", new { Name = Unique("Map") });
+        await client.PostAsync<CreateMapVersionResDto>("api/MapVersion/CreateMapVersion", new { MapId = other.Result!.Id, VersionNo = 1, IsCurrent = true });
+        Assert.True((await PutAsync<bool>(client, $"api/MapVersion/UpdateMapVersion/{second.Result.Id}", new { MapId = other.Result.Id, VersionNo = 2, IsCurrent = true, IsActive = true })).Result);
+        var otherCurrent = await client.GetAsync<ResponseListDto<GetMapVersionListResDto>>($"api/MapVersion/GetMapVersions?mapId={other.Result.Id}&isCurrent=true");
+        Assert.Equal(second.Result.Id, otherCurrent.Result!.Items.Single().Id);
         Assert.True((await DeleteAsync(client, $"api/MapVersion/DeleteMapVersion/{first.Result.Id}")).Result);
         Assert.True((await DeleteAsync(client, $"api/Map/DeleteMap/{map.Result.Id}")).Result);
     }
@@ -127,6 +134,10 @@ public class EsmSiteTests(ApiFactory api) : IClassFixture<ApiFactory>
         Assert.Equal(120000, await ActivePrice());
         var again = await client.PostAsync<CreateBasePriceRuleResDto>("api/BasePriceRule/CreateBasePriceRule", new { BasePrice = 100000, PlotSizeId = sizeId, PlotUseTypeId = 1 });
         Assert.Equal("Existing rule with same price found and activated.", again.Message);
+        Assert.Equal(100000, await ActivePrice());
+        var inactive = new { BasePrice = 150000, PlotSizeId = sizeId, PlotUseTypeId = 1, IsActive = false };
+        await client.PostAsync<CreateBasePriceRuleResDto>("api/BasePriceRule/CreateBasePriceRule", inactive);
+        Assert.Equal("Rule with same price already exists.", (await client.PostAsync<CreateBasePriceRuleResDto>("api/BasePriceRule/CreateBasePriceRule", inactive)).Message);
         Assert.Equal(100000, await ActivePrice());
 
         Assert.Equal("Residential", (await client.GetAsync<GetBasePriceRuleResDto>($"api/BasePriceRule/GetBasePriceRuleById?id={second.Result!.Id}")).Result!.PlotUseTypeName);

@@ -95,6 +95,23 @@ public class SalesTests(ApiFactory api) : IClassFixture<ApiFactory>
     }
 
     [Fact]
+    public async Task Booking_InstallmentsRoundedUpPastTheLast_SumToTheNetPrice()
+    {
+        var client = await api.SignedInClientAsync();
+        var plan = await client.PostAsync<CreatePaymentPlanConfigResDto>("api/PaymentPlanConfig/CreatePaymentPlanConfig",
+            new { Code = CrmHttp.Unique(), Name = "Monthly", YearsDuration = 1, TotalInstallments = 12, FrequencyUnit = "Month", DownPaymentPercentage = 20 });
+        var booking = await client.PostAsync<CreateBookingResDto>("api/Booking/CreateBooking", new
+        {
+            BookingNo = CrmHttp.Unique(), BookingDate = new DateTime(2025, 1, 10), InstallmentStartDate = new DateTime(2025, 1, 31), SizeBasePrice = 12_500,
+            GrossPrice = 12_500, NetSalePrice = 12_500, BookingStatusId = 1, PlotFileId = await PlotFileAsync(client), PaymentPlanId = plan.Result!.Id, CustomerIds = new[] { await CustomerAsync(client) }
+        });
+
+        // 10,000 over 12 rounds to 1,000 each; the 2,000 excess takes the last two installments to nothing.
+        var vouchers = await VouchersAsync(client, booking.Result!.Id);
+        Assert.Equal([2_500m, .. Enumerable.Repeat(1_000m, 10)], vouchers.Select(v => v.Amount));
+    }
+
+    [Fact]
     public async Task Booking_ListingReportAndDetailForm_DetailFormPricesThePremiumRule()
     {
         var (client, planId) = await SetupAsync();
@@ -180,6 +197,9 @@ public class SalesTests(ApiFactory api) : IClassFixture<ApiFactory>
 
         Assert.Equal("Dealer role is not configured. Please contact administrator.", (await Create()).Message);
         Assert.True((await client.PostAsync<bool>("api/Role/CreateRole", new { RoleName = "Dealer", Permissions = Array.Empty<object>() })).IsSuccess);
+        var withProgram = CrmHttp.Form(fields);
+        withProgram.Add(new ByteArrayContent([0x4D, 0x5A]), "ImageUrl", "tool.exe");
+        Assert.Equal("Invalid file type. Only image files are allowed.", (await client.SendAsync<CreateDealerResDto>(HttpMethod.Post, "api/Dealer/CreateDealer", withProgram)).Message);
 
         var dealer = await Create();
         Assert.True(dealer.IsSuccess, dealer.Message);
@@ -246,6 +266,23 @@ public class SalesTests(ApiFactory api) : IClassFixture<ApiFactory>
         Assert.True((await client.PostAsync<bool>($"api/PlotFileDiscountRequest/Reject/{other.Result!.Id}", new { })).Result);
         Assert.False((await client.PostAsync<bool>($"api/PlotFileDiscountRequest/Approve/{other.Result.Id}", new { })).IsSuccess);
         Assert.Equal(new decimal?[] { null, 5000m, null, null }, (await VouchersAsync(client, bookingId)).Select(v => v.Discount));
+    }
+
+    [Fact]
+    public async Task DiscountRequests_ListedByRequestTime_PagedByPlotFile()
+    {
+        var (client, planId) = await SetupAsync();
+        var (fileA, _, _) = await BookAsync(client, planId);
+        var (fileB, _, _) = await BookAsync(client, planId);
+        var keyword = CrmHttp.Unique();
+        await client.PostAsync<object>("api/PlotFileDiscountRequest/Create", new { PlotFileId = fileB, InstallmentNumber = 2, DiscountAmount = 1, RequestRemarks = keyword });
+        await client.PostAsync<object>("api/PlotFileDiscountRequest/Create", new { PlotFileId = fileA, InstallmentNumber = 2, DiscountAmount = 1, RequestRemarks = keyword });
+
+        // SortOrder false is ascending: B's request came first.
+        async Task<IEnumerable<long>> Files(string query) => (await client.GetAsync<ResponseListDto<GetPlotFileDiscountRequestListResDto>>(
+            $"api/PlotFileDiscountRequest/GetList?keyword={keyword}&sortBy=RequestedAt&sortOrder=false&{query}")).Result!.Items.Select(i => i.PlotFileId);
+        Assert.Equal([fileB, fileA], await Files("pageSize=10"));
+        Assert.Equal([fileA], await Files("pageSize=1&pageNumber=2"));
     }
 
     [Fact]

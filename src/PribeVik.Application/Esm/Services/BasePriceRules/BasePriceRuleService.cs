@@ -54,14 +54,14 @@ namespace PribeVik.Application.Esm.Services.BasePriceRules
             // price is reused instead of adding a duplicate row.
             if (existingWithSamePrice != null)
             {
-                // If found and already active, return the existing rule
-                if (existingWithSamePrice.IsActive)
+                // If found and already active, or an inactive rule is asked for, return the existing rule
+                if (existingWithSamePrice.IsActive || !request.IsActive)
                 {
-                    _logger.LogInformation($"CreateBasePriceRuleAsync - Rule with same price already active, returning existing");
+                    _logger.LogInformation($"CreateBasePriceRuleAsync - Rule with same price already exists, returning existing");
                     return new Response<CreateBasePriceRuleResDto>
                     {
                         IsSuccess = true,
-                        Message = "Rule with same price already exists and is active.",
+                        Message = existingWithSamePrice.IsActive ? "Rule with same price already exists and is active." : "Rule with same price already exists.",
                         Result = _mapper.Map<CreateBasePriceRuleResDto>(existingWithSamePrice)
                     };
                 }

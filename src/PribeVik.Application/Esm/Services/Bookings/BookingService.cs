@@ -716,10 +716,15 @@ namespace PribeVik.Application.Esm.Services.Bookings
                 // The gap between the rounded total and the remaining balance goes onto the last
                 // installment, so the amounts sum to the remaining balance. Continuing the
                 // example, 3 × 33,500 = 100,500, the difference is −500, and the last installment
-                // becomes 33,000.
+                // becomes 33,000. A shortfall larger than the last installment takes it to zero
+                // and the rest comes off the ones before it.
                 var roundingDiff = remaining - sumRounded;
-                if (amounts.Count > 0)
-                    amounts[amounts.Count - 1] = amounts[amounts.Count - 1] + roundingDiff;
+                for (var i = amounts.Count - 1; i >= 0 && roundingDiff != 0; i--)
+                {
+                    var adjusted = Math.Max(0, amounts[i] + roundingDiff);
+                    roundingDiff -= adjusted - amounts[i];
+                    amounts[i] = adjusted;
+                }
 
                 for (var i = 0; i < amounts.Count; i++)
                 {

@@ -73,6 +73,16 @@ public class DealerService(
             };
         }
 
+        string? imageUrl = null;
+        // A null or zero-length file means no image; the dealer is saved with a null ImageUrl.
+        if (request.ImageUrl != null && request.ImageUrl.Length > 0)
+        {
+            var uploadResult = await UploadDealerImageAsync(request.ImageUrl);
+            if (uploadResult.ErrorResponse != null)
+                return uploadResult.ErrorResponse;
+            imageUrl = uploadResult.ImageUrl;
+        }
+
         var user = new User
         {
             UserName = request.UserEmail.Trim(),
@@ -82,9 +92,8 @@ public class DealerService(
             PhoneNumber = request.UserPhoneNumber,
             TenantId = tenantId
         };
-        // The identity user is created before the image is checked or uploaded. If a later step
-        // returns an error, this user stays and a retry with the same email fails the duplicate
-        // check above.
+        // The image is checked and uploaded before the identity user is created, so a refused
+        // image leaves no user behind and a retry with the same email is not a duplicate.
         var identityResult = await _identityService.CreateUserAsync(user, request.UserPassword);
         if (!identityResult.Succeeded)
         {
@@ -102,16 +111,6 @@ public class DealerService(
         if (!addRoleResult.Succeeded)
         {
             _logger.LogWarning($"{nameof(CreateDealerAsync)} User created but failed to assign Dealer role: {user.Id}");
-        }
-
-        string? imageUrl = null;
-        // A null or zero-length file means no image; the dealer is saved with a null ImageUrl.
-        if (request.ImageUrl != null && request.ImageUrl.Length > 0)
-        {
-            var uploadResult = await UploadDealerImageAsync(request.ImageUrl);
-            if (uploadResult.ErrorResponse != null)
-                return uploadResult.ErrorResponse;
-            imageUrl = uploadResult.ImageUrl;
         }
 
         // The image URL is set after mapping so the uploaded URL replaces whatever the mapper put

@@ -234,13 +234,13 @@ public class MapVersionService : IMapVersionService
             };
         }
 
-        // If updating to current, mark other versions as non-current
-        if (request.IsCurrent && !existingMapVersion.IsCurrent)
+        // If updating to current, or moving a current version to another map, mark other versions as non-current
+        if (request.IsCurrent && (!existingMapVersion.IsCurrent || existingMapVersion.MapId != request.MapId))
         {
             // The filter keys on request.MapId, not the stored MapId, so moving a version to
             // another map clears that map's current flag; the entry is skipped when the version
-            // was already current, since other maps' flags were cleared when it first became
-            // current.
+            // was already current in the same map, whose other flags were cleared when it first
+            // became current.
             var currentVersions = await _mapVersionRepository.TableNoTracking
                 .Where(mv => mv.MapId == request.MapId && mv.IsCurrent && mv.Id != id)
                 .ToListAsync();

@@ -111,16 +111,17 @@ public class PlotFileDiscountRequestService : IPlotFileDiscountRequestService
         // Counts distinct plot files, not requests, because a page is a page of plot files; a file
         // with three matching requests adds one to the total.
         var totalCount = await baseQuery.Select(x => x.PlotFileId).Distinct().CountAsync();
-        // Sorting happens before Distinct, so the order of the resulting plot file IDs depends on
-        // how the provider keeps ordering through Distinct. An unrecognised SortBy falls back to
-        // ascending PlotFileId, and SortOrder true means descending.
+        // Plot files are grouped so that each is ordered by its earliest (ascending) or latest
+        // (descending) matching request, with PlotFileId breaking ties, which keeps paging stable. An
+        // unrecognised SortBy falls back to ascending PlotFileId, and SortOrder true means descending.
+        var groups = baseQuery.GroupBy(x => x.PlotFileId);
         var sortedQuery = request.SortBy switch
         {
-            "PlotFileId" => request.SortOrder ? baseQuery.OrderByDescending(x => x.PlotFileId).Select(x => x.PlotFileId).Distinct() : baseQuery.OrderBy(x => x.PlotFileId).Select(x => x.PlotFileId).Distinct(),
-            "RequestedAt" => request.SortOrder ? baseQuery.OrderByDescending(x => x.RequestedAt).Select(x => x.PlotFileId).Distinct() : baseQuery.OrderBy(x => x.RequestedAt).Select(x => x.PlotFileId).Distinct(),
-            "CreatedDate" => request.SortOrder ? baseQuery.OrderByDescending(x => x.CreatedDate).Select(x => x.PlotFileId).Distinct() : baseQuery.OrderBy(x => x.CreatedDate).Select(x => x.PlotFileId).Distinct(),
-            "Status" => request.SortOrder ? baseQuery.OrderByDescending(x => x.Status).Select(x => x.PlotFileId).Distinct() : baseQuery.OrderBy(x => x.Status).Select(x => x.PlotFileId).Distinct(),
-            _ => baseQuery.OrderBy(x => x.PlotFileId).Select(x => x.PlotFileId).Distinct()
+            "PlotFileId" => request.SortOrder ? groups.OrderByDescending(g => g.Key).Select(g => g.Key) : groups.OrderBy(g => g.Key).Select(g => g.Key),
+            "RequestedAt" => request.SortOrder ? groups.OrderByDescending(g => g.Max(x => x.RequestedAt)).ThenBy(g => g.Key).Select(g => g.Key) : groups.OrderBy(g => g.Min(x => x.RequestedAt)).ThenBy(g => g.Key).Select(g => g.Key),
+            "CreatedDate" => request.SortOrder ? groups.OrderByDescending(g => g.Max(x => x.CreatedDate)).ThenBy(g => g.Key).Select(g => g.Key) : groups.OrderBy(g => g.Min(x => x.CreatedDate)).ThenBy(g => g.Key).Select(g => g.Key),
+            "Status" => request.SortOrder ? groups.OrderByDescending(g => g.Max(x => x.Status)).ThenBy(g => g.Key).Select(g => g.Key) : groups.OrderBy(g => g.Min(x => x.Status)).ThenBy(g => g.Key).Select(g => g.Key),
+            _ => groups.OrderBy(g => g.Key).Select(g => g.Key)
         };
 
         var pagedPlotFileIds = await sortedQuery.PageBy(request.PageNumber, request.PageSize).ToListAsync();
