@@ -25,6 +25,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Web;
 using System.Text;
+using PribeVik.Domain.Constants;
 
 namespace PribeVik.Application.Iam.Services.Accounts;
 
@@ -90,7 +91,7 @@ public class AccountService : IAccountService
         var user = await _identityService.FindByUserNameAsync(request.Username, _currentUser.TenantId);
         if(user==null)
         {
-            _logger.LogInformation(message: $"{"LoginAsync"} Method Executed {"User not found"}");
+            _logger.LogInformation(message: $"{nameof(LoginAsync)} Method Executed User not found");
             long tenantId = _currentUser.TenantId;
             LogLoginAttempt(user, tenantId, false, "User not found");
             return new Response<AuthenticationResponseDto>
@@ -105,7 +106,7 @@ public class AccountService : IAccountService
 
         if (user.LockoutEnabled && user.LockoutEnd != null && user.LockoutEnd > DateTime.UtcNow)
         {
-            _logger.LogInformation(message: $"{"LoginAsync"} Method Executed {"Account Locked"}");
+            _logger.LogInformation(message: $"{nameof(LoginAsync)} Method Executed Account Locked");
             LogLoginAttempt(user, _currentUser.TenantId, false, "Account locked");
             return new Response<AuthenticationResponseDto>
             {
@@ -139,7 +140,7 @@ public class AccountService : IAccountService
             MapUser(user, userResponse);
             await UnLockAccount(userCopy);
 
-            _logger.LogInformation(message: $"{"LoginAsync"} {"Method Executed"} {request.Username}");
+            _logger.LogInformation(message: $"{nameof(LoginAsync)} {ApplicationConstants.METHOD_EXECUTED} {request.Username}");
             LogLoginAttempt(user, _currentUser.TenantId, true);
 
             return userResponse;
@@ -154,7 +155,7 @@ public class AccountService : IAccountService
             }
             await _userRepository.Update(userCopy);
 
-            _logger.LogInformation(message: $"{"LoginAsync"} {"Method Executed"} {request.Username} {"Invalid Credentials"}");
+            _logger.LogInformation(message: $"{nameof(LoginAsync)} {ApplicationConstants.METHOD_EXECUTED} {request.Username} Invalid Credentials");
             LogLoginAttempt(user, _currentUser.TenantId, false, "Invalid credentials");
 
             return new Response<AuthenticationResponseDto>
@@ -410,7 +411,7 @@ public class AccountService : IAccountService
         var user = await _identityService.FindByIdAsync(_currentUser.UserId);
         if (user == null)
         {
-            _logger.LogWarning(message: $"{"UpdateProfileSettings"} User not found for ID: {_currentUser.UserId}");
+            _logger.LogWarning(message: $"{nameof(UpdateProfileSettings)} User not found for ID: {_currentUser.UserId}");
             return new Response<GetProfileSettingsDto>
             {
                 IsSuccess = false,
@@ -428,7 +429,7 @@ public class AccountService : IAccountService
                 var fileExtension = Path.GetExtension(request.ImageUrl.FileName)?.ToLowerInvariant();
                 if (string.IsNullOrEmpty(fileExtension) || !allowedExtensions.Contains(fileExtension))
                 {
-                    _logger.LogWarning(message: $"{"UpdateProfileSettings"} Invalid file type: {fileExtension}");
+                    _logger.LogWarning(message: $"{nameof(UpdateProfileSettings)} Invalid file type: {fileExtension}");
                     return new Response<GetProfileSettingsDto>
                     {
                         IsSuccess = false,
@@ -440,7 +441,7 @@ public class AccountService : IAccountService
                 // Validate file size (5MB max)
                 if (request.ImageUrl.Length > 5 * 1024 * 1024)
                 {
-                    _logger.LogWarning(message: $"{"UpdateProfileSettings"} File size too large: {request.ImageUrl.Length} bytes");
+                    _logger.LogWarning(message: $"{nameof(UpdateProfileSettings)} File size too large: {request.ImageUrl.Length} bytes");
                     return new Response<GetProfileSettingsDto>
                     {
                         IsSuccess = false,
@@ -463,14 +464,14 @@ public class AccountService : IAccountService
                         }
                         catch (Exception ex)
                         {
-                            _logger.LogWarning(ex, message: $"{"UpdateProfileSettings"} Failed to delete old profile image: {user.ProfileImage}");
+                            _logger.LogWarning(ex, message: $"{nameof(UpdateProfileSettings)} Failed to delete old profile image: {user.ProfileImage}");
                         }
                     }
                     user.ProfileImage = imageUrl;
                 }
                 else
                 {
-                    _logger.LogWarning(message: $"{"UpdateProfileSettings"} Failed to upload profile image");
+                    _logger.LogWarning(message: $"{nameof(UpdateProfileSettings)} Failed to upload profile image");
                     return new Response<GetProfileSettingsDto>
                     {
                         IsSuccess = false,
@@ -481,7 +482,7 @@ public class AccountService : IAccountService
             }
             catch (Exception ex)
             {
-                _logger.LogError(ex, message: $"{"UpdateProfileSettings"} Error uploading profile image");
+                _logger.LogError(ex, message: $"{nameof(UpdateProfileSettings)} Error uploading profile image");
                 return new Response<GetProfileSettingsDto>
                 {
                     IsSuccess = false,
@@ -520,7 +521,7 @@ public class AccountService : IAccountService
         var result = await _userRepository.Update(user);
         if(!result)
         {
-            _logger.LogWarning(message: $"{"UpdateProfileSettings"} Failed to update user profile");
+            _logger.LogWarning(message: $"{nameof(UpdateProfileSettings)} Failed to update user profile");
             return new Response<GetProfileSettingsDto>
             {
                 IsSuccess = false,
@@ -544,7 +545,7 @@ public class AccountService : IAccountService
         var user = await _userRepository.TableNoTracking.FirstOrDefaultAsync(x=>x.Id==_currentUser.UserId);
         if (user == null)
         {
-            _logger.LogWarning(message: $"{"GetProfileSettings"} User not found for ID: {_currentUser.UserId}");
+            _logger.LogWarning(message: $"{nameof(GetProfileSettings)} User not found for ID: {_currentUser.UserId}");
             return new Response<GetProfileSettingsDto>
             {
                 IsSuccess = false,
@@ -576,7 +577,7 @@ public class AccountService : IAccountService
             }
             catch (Exception ex)
             {
-                _logger.LogWarning(ex, message: $"{"GetProfileSettings"} Failed to generate SAS token for profile image: {result.ProfileImage}");
+                _logger.LogWarning(ex, message: $"{nameof(GetProfileSettings)} Failed to generate SAS token for profile image: {result.ProfileImage}");
                 // Keep original URL if SAS generation fails
             }
         }
@@ -673,7 +674,7 @@ public class AccountService : IAccountService
         var user = await _identityService.FindByEmailAsync(request.Email);
         if (user == null)
         {
-            _logger.LogInformation(message: $"{"ForgotPassword"} Method Executed {"Email address is not registered"}");
+            _logger.LogInformation(message: $"{nameof(ForgotPassword)} Method Executed Email address is not registered");
             return new Response<bool>
             {
                 IsSuccess = false,
@@ -690,7 +691,7 @@ public class AccountService : IAccountService
         {
             isEmailSent = await _emailSender.SendForgotPasswordEmail(user, await _identityService.GeneratePasswordResetTokenAsync(user));
         }
-        _logger.LogInformation(message: $"{"ForgotPassword"} Method Executed {"Email Sent"}");
+        _logger.LogInformation(message: $"{nameof(ForgotPassword)} Method Executed Email Sent");
         return new Response<bool>
         {
             IsSuccess = true,
@@ -758,7 +759,7 @@ public class AccountService : IAccountService
         var user = await  _identityService.FindByEmailAsync(request.Email);
         if (user == null)
         {
-            _logger.LogInformation(message: $"{"VerifyEmail"} Method Executed {"User not found"}");
+            _logger.LogInformation(message: $"{nameof(VerifyEmail)} Method Executed User not found");
             return new Response<bool>
             {
                 IsSuccess = false,
@@ -771,7 +772,7 @@ public class AccountService : IAccountService
         
         if (user.SecurityStamp != token)
         {
-            _logger.LogInformation(message: $"{"VerifyEmail"} Method Executed {"Invalid token"}");
+            _logger.LogInformation(message: $"{nameof(VerifyEmail)} Method Executed Invalid token");
             return new Response<bool>
             {
                 IsSuccess = false,
@@ -782,7 +783,7 @@ public class AccountService : IAccountService
 
         if (user.EmailConfirmed)
         {
-            _logger.LogInformation(message: $"{"VerifyEmail"} Method Executed {"Email already verified"}");
+            _logger.LogInformation(message: $"{nameof(VerifyEmail)} Method Executed Email already verified");
             return new Response<bool>
             {
                 IsSuccess = true,
@@ -794,7 +795,7 @@ public class AccountService : IAccountService
         user.EmailConfirmed = true;
         await _userRepository.Update(user);
         
-        _logger.LogInformation(message: $"{"VerifyEmail"} Method Executed {"Email verified successfully"}");
+        _logger.LogInformation(message: $"{nameof(VerifyEmail)} Method Executed Email verified successfully");
         return new Response<bool>
         {
             IsSuccess = true,
@@ -914,7 +915,7 @@ public class AccountService : IAccountService
         result.Items = items;
         result.PaginationInfo = PaginationHelper.CreatePaginationResponse(request.PageNumber, totalCount, request.PageSize);
 
-        _logger.LogInformation(message: $"{"GetUsers"} Method Executed");
+        _logger.LogInformation(message: $"{nameof(GetUsers)} Method Executed");
         return new Response<ResponseListDto<GetUserListingResponseDto>>
         {
             IsSuccess = true,
@@ -947,7 +948,7 @@ public class AccountService : IAccountService
             }
         };
 
-        _logger.LogInformation(message: $"{"GetUserLookupsAsync"} Method Executed");
+        _logger.LogInformation(message: $"{nameof(GetUserLookupsAsync)} Method Executed");
         return await System.Threading.Tasks.Task.FromResult(result);
     }
 
@@ -994,7 +995,7 @@ public class AccountService : IAccountService
             await _userRepository.Update(users);
         }
 
-        _logger.LogInformation(message: $"{"BulkUpdateUsersAsync"} Method Executed");
+        _logger.LogInformation(message: $"{nameof(BulkUpdateUsersAsync)} Method Executed");
         return new Response<bool>
         {
             Result = true
@@ -1033,7 +1034,7 @@ public class AccountService : IAccountService
             Result = _reportRenderer.RenderReport("Iam/UserListing.rdlc", "UserListing", rows, request.ExportFormat.Trim().ToUpperInvariant())
         };
 
-        _logger.LogInformation(message: $"{"ExportUsersAsync"} Method Executed");
+        _logger.LogInformation(message: $"{nameof(ExportUsersAsync)} Method Executed");
         return await System.Threading.Tasks.Task.FromResult(result);
     }
 
@@ -1075,7 +1076,7 @@ public class AccountService : IAccountService
             await _userRepository.Delete(user);
         }
 
-        _logger.LogInformation(message: $"{"DeleteUser"} Method Executed");
+        _logger.LogInformation(message: $"{nameof(DeleteUser)} Method Executed");
         return new Response<bool>
         {
             IsSuccess = true,
@@ -1103,7 +1104,7 @@ public class AccountService : IAccountService
 
         var res = _mapper.Map<RegistrationRequestDto>(user);
 
-        _logger.LogInformation(message: $"{"GetUserDetailsByUserId"} Method Executed");
+        _logger.LogInformation(message: $"{nameof(GetUserDetailsByUserId)} Method Executed");
         return new Response<RegistrationRequestDto>
         {
             IsSuccess = true,
@@ -1330,7 +1331,7 @@ public class AccountService : IAccountService
             Email = user.Email
         };
 
-        _logger.LogInformation(message: $"{"GetUserProfileAccessAsync"} Method Executed");
+        _logger.LogInformation(message: $"{nameof(GetUserProfileAccessAsync)} Method Executed");
         return new Response<GetUserProfileAccessResponseDto>
         {
             IsSuccess = true,
@@ -1369,7 +1370,7 @@ public class AccountService : IAccountService
             PaginationInfo = PaginationHelper.CreatePaginationResponse(request.PageNumber, totalCount, request.PageSize)
         };
 
-        _logger.LogInformation(message: $"{"GetUserActivityAsync"} Method Executed");
+        _logger.LogInformation(message: $"{nameof(GetUserActivityAsync)} Method Executed");
         return new Response<ResponseListDto<GetUserActivityResponseDto>>
         {
             IsSuccess = true,
@@ -1400,7 +1401,7 @@ public class AccountService : IAccountService
         }
         await _userRepository.Update(user);
 
-        _logger.LogInformation(message: $"{"ChangeUserStatusAsync"} Method Executed");
+        _logger.LogInformation(message: $"{nameof(ChangeUserStatusAsync)} Method Executed");
         return new Response<bool>
         {
             IsSuccess = true,
@@ -1432,7 +1433,7 @@ public class AccountService : IAccountService
 
         var comment = await _userCommentRepository.AddAndGetId(new UserComment { UserId = request.UserId, Comment = request.Comment });
 
-        _logger.LogInformation(message: $"{"AddUserCommentAsync"} Method Executed");
+        _logger.LogInformation(message: $"{nameof(AddUserCommentAsync)} Method Executed");
         return new Response<GetUserCommentResponseDto>
         {
             IsSuccess = true,
@@ -1462,7 +1463,7 @@ public class AccountService : IAccountService
             PaginationInfo = PaginationHelper.CreatePaginationResponse(1, comments.Count, comments.Count)
         };
 
-        _logger.LogInformation(message: $"{"GetUserCommentsAsync"} Method Executed");
+        _logger.LogInformation(message: $"{nameof(GetUserCommentsAsync)} Method Executed");
         return new Response<ResponseListDto<GetUserCommentResponseDto>>
         {
             IsSuccess = true,
@@ -1507,7 +1508,7 @@ public class AccountService : IAccountService
             IsReadOnly = readOnly
         };
 
-        _logger.LogInformation(message: $"{"GetUserShareLinkAsync"} Method Executed");
+        _logger.LogInformation(message: $"{nameof(GetUserShareLinkAsync)} Method Executed");
         return new Response<GetUserShareLinkResponseDto>
         {
             IsSuccess = true,
@@ -1545,7 +1546,7 @@ public class AccountService : IAccountService
 
         if (user == null)
         {
-            _logger.LogWarning(message: $"{"ActivateDeactivateUser"} User not found for ID: {userId}");
+            _logger.LogWarning(message: $"{nameof(ActivateDeactivateUser)} User not found for ID: {userId}");
             return new Response<bool>
             {
                 IsSuccess = false,
@@ -1597,7 +1598,7 @@ public class AccountService : IAccountService
         var result = await _identityService.UpdateUserAsync(userToUpdate);
         if (!result.Succeeded)
         {
-            _logger.LogWarning(message: $"{"ActivateDeactivateUser"} Failed to update user: {result.Errors.FirstOrDefault()?.Description}");
+            _logger.LogWarning(message: $"{nameof(ActivateDeactivateUser)} Failed to update user: {result.Errors.FirstOrDefault()?.Description}");
             return new Response<bool>
             {
                 IsSuccess = false,
@@ -1608,7 +1609,7 @@ public class AccountService : IAccountService
 
         var action = isCurrentlyActive ? "Deactivated" : "Activated";
 
-        _logger.LogInformation(message: $"{"ActivateDeactivateUser"} {"Method Executed"} User {userId} {action}");
+        _logger.LogInformation(message: $"{nameof(ActivateDeactivateUser)} {ApplicationConstants.METHOD_EXECUTED} User {userId} {action}");
         return new Response<bool>
         {
             IsSuccess = true,
@@ -1626,13 +1627,13 @@ public class AccountService : IAccountService
     public async Task<Response<bool>> AssignRoleToUserAsync(long userId, long roleId)
     {
         _auditService.LogMethodAudit(new { userId, roleId });
-        _logger.LogInformation(message: $"{"AssignRoleToUserAsync"} {"Method Running"} for userId: {userId}, roleId: {roleId}");
+        _logger.LogInformation(message: $"{nameof(AssignRoleToUserAsync)} Method Running for userId: {userId}, roleId: {roleId}");
 
         var user = await _identityService.FindByIdAsync(userId);
 
         if (user == null)
         {
-            _logger.LogWarning(message: $"{"AssignRoleToUserAsync"} User not found: {userId}");
+            _logger.LogWarning(message: $"{nameof(AssignRoleToUserAsync)} User not found: {userId}");
             return new Response<bool>
             {
                 IsSuccess = false,
@@ -1646,7 +1647,7 @@ public class AccountService : IAccountService
         if (!result.Succeeded)
         {
             var errorMessage = result.Errors.FirstOrDefault()?.Description ?? "Failed to assign role to user";
-            _logger.LogWarning(message: $"{"AssignRoleToUserAsync"} Failed: {errorMessage}");
+            _logger.LogWarning(message: $"{nameof(AssignRoleToUserAsync)} Failed: {errorMessage}");
             return new Response<bool>
             {
                 IsSuccess = false,
@@ -1655,7 +1656,7 @@ public class AccountService : IAccountService
             };
         }
 
-        _logger.LogInformation(message: $"{"AssignRoleToUserAsync"} {"Method Executed"} Role {roleId} assigned to user {userId}");
+        _logger.LogInformation(message: $"{nameof(AssignRoleToUserAsync)} {ApplicationConstants.METHOD_EXECUTED} Role {roleId} assigned to user {userId}");
         return new Response<bool>
         {
             IsSuccess = true,
@@ -1673,13 +1674,13 @@ public class AccountService : IAccountService
     public async Task<Response<bool>> RemoveRoleFromUserAsync(long userId, long roleId)
     {
         _auditService.LogMethodAudit(new { userId, roleId });
-        _logger.LogInformation(message: $"{"RemoveRoleFromUserAsync"} {"Method Running"} for userId: {userId}, roleId: {roleId}");
+        _logger.LogInformation(message: $"{nameof(RemoveRoleFromUserAsync)} Method Running for userId: {userId}, roleId: {roleId}");
 
         var user = await _identityService.FindByIdAsync(userId);
 
         if (user == null)
         {
-            _logger.LogWarning(message: $"{"RemoveRoleFromUserAsync"} User not found: {userId}");
+            _logger.LogWarning(message: $"{nameof(RemoveRoleFromUserAsync)} User not found: {userId}");
             return new Response<bool>
             {
                 IsSuccess = false,
@@ -1693,7 +1694,7 @@ public class AccountService : IAccountService
         if (!result.Succeeded)
         {
             var errorMessage = result.Errors.FirstOrDefault()?.Description ?? "Failed to remove role from user";
-            _logger.LogWarning(message: $"{"RemoveRoleFromUserAsync"} Failed: {errorMessage}");
+            _logger.LogWarning(message: $"{nameof(RemoveRoleFromUserAsync)} Failed: {errorMessage}");
             return new Response<bool>
             {
                 IsSuccess = false,
@@ -1702,7 +1703,7 @@ public class AccountService : IAccountService
             };
         }
 
-        _logger.LogInformation(message: $"{"RemoveRoleFromUserAsync"} {"Method Executed"} Role {roleId} removed from user {userId}");
+        _logger.LogInformation(message: $"{nameof(RemoveRoleFromUserAsync)} {ApplicationConstants.METHOD_EXECUTED} Role {roleId} removed from user {userId}");
         return new Response<bool>
         {
             IsSuccess = true,
@@ -1719,13 +1720,13 @@ public class AccountService : IAccountService
     public async Task<Response<List<RoleLookupDto>>> GetUserRolesByUserIdAsync(long userId)
     {
         _auditService.LogMethodAudit(new { userId });
-        _logger.LogInformation(message: $"{"GetUserRolesByUserIdAsync"} {"Method Running"} for userId: {userId}");
+        _logger.LogInformation(message: $"{nameof(GetUserRolesByUserIdAsync)} Method Running for userId: {userId}");
 
         var user = await _identityService.FindByIdAsync(userId);
 
         if (user == null)
         {
-            _logger.LogWarning(message: $"{"GetUserRolesByUserIdAsync"} User not found: {userId}");
+            _logger.LogWarning(message: $"{nameof(GetUserRolesByUserIdAsync)} User not found: {userId}");
             return new Response<List<RoleLookupDto>>
             {
                 IsSuccess = false,
@@ -1749,7 +1750,7 @@ public class AccountService : IAccountService
             .OrderBy(r => r.Name)
             .ToListAsync();
 
-        _logger.LogInformation(message: $"{"GetUserRolesByUserIdAsync"} {"Method Executed"} Found {userRoles.Count} roles for user {userId}");
+        _logger.LogInformation(message: $"{nameof(GetUserRolesByUserIdAsync)} {ApplicationConstants.METHOD_EXECUTED} Found {userRoles.Count} roles for user {userId}");
         return new Response<List<RoleLookupDto>>
         {
             IsSuccess = true,

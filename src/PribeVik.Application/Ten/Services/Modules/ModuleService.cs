@@ -9,6 +9,7 @@ using PribeVik.Common.Models.Responses;
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
+using PribeVik.Domain.Constants;
 
 namespace PribeVik.Application.Ten.Services.Modules;
 
@@ -35,7 +36,7 @@ public class ModuleService : IModuleService
         // whatever the repository leaves on the entity once saved.
         Module module = _mapper.Map<Module>(request);
         await _moduleRepository.Add(module);
-        _logger.LogInformation($"{"CreateModuleAsync"} {"Method Executed"} - Module created with ID: {module.Id}");
+        _logger.LogInformation($"{nameof(CreateModuleAsync)} {ApplicationConstants.METHOD_EXECUTED} - Module created with ID: {module.Id}");
         return new PribeVik.Common.Models.Responses.Response<CreateModuleResDto>
         {
             IsSuccess = true,
