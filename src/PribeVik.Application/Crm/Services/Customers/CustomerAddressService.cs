@@ -9,6 +9,7 @@ using PribeVik.Common.Models.Responses;
 using PribeVik.Domain.Entities.Crm;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
+using PribeVik.Domain.Constants;
 
 namespace PribeVik.Application.Crm.Services.Customers
 {
@@ -60,7 +61,7 @@ namespace PribeVik.Application.Crm.Services.Customers
             // on Add having set the generated key on the entity.
             await _customerAddressRepository.Add(customerAddress);
 
-            _logger.LogInformation($"{nameof(CreateCustomerAddressAsync)} {"Method Executed"} - CustomerAddress created with ID: {customerAddress.Id}");
+            _logger.LogInformation($"{nameof(CreateCustomerAddressAsync)} {ApplicationConstants.METHOD_EXECUTED} - CustomerAddress created with ID: {customerAddress.Id}");
 
             return new Response<CreateCustomerAddressResDto>
             {

@@ -9,6 +9,7 @@ using PribeVik.Common.Models.Responses;
 using PribeVik.Domain.Entities.Crm;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
+using PribeVik.Domain.Constants;
 
 namespace PribeVik.Application.Crm.Services.Customers
 {
@@ -51,7 +52,7 @@ namespace PribeVik.Application.Crm.Services.Customers
             var customerContact = _mapper.Map<CustomerContact>(request);
             await _customerContactRepository.Add(customerContact);
 
-            _logger.LogInformation($"{nameof(CreateCustomerContactAsync)} {"Method Executed"} - CustomerContact created with ID: {customerContact.Id}");
+            _logger.LogInformation($"{nameof(CreateCustomerContactAsync)} {ApplicationConstants.METHOD_EXECUTED} - CustomerContact created with ID: {customerContact.Id}");
 
             return new Response<CreateCustomerContactResDto>
             {

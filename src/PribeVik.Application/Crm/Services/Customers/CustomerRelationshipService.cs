@@ -12,6 +12,7 @@ using Microsoft.Extensions.Logging;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using PribeVik.Domain.Constants;
 
 namespace PribeVik.Application.Crm.Services.Customers
 {
@@ -76,7 +77,7 @@ namespace PribeVik.Application.Crm.Services.Customers
 
             // The ID is logged after Add, so it is only meaningful when Add has saved the row and
             // the store has assigned the key.
-            _logger.LogInformation($"{nameof(CreateCustomerRelationshipAsync)} {"Method Executed"} - CustomerRelationship created with ID: {customerRelationship.Id}");
+            _logger.LogInformation($"{nameof(CreateCustomerRelationshipAsync)} {ApplicationConstants.METHOD_EXECUTED} - CustomerRelationship created with ID: {customerRelationship.Id}");
 
             return new Response<CreateCustomerRelationshipResDto>
             {

@@ -10,6 +10,7 @@ using PribeVik.Domain.Entities.Crm;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
+using PribeVik.Domain.Constants;
 
 namespace PribeVik.Application.Crm.Services.Leads
 {
@@ -67,7 +68,7 @@ namespace PribeVik.Application.Crm.Services.Leads
 
             await _leadRepository.Add(lead);
 
-            _logger.LogInformation($"{nameof(CreateLeadAsync)} {"Method Executed"} - Lead created with ID: {lead.Id}");
+            _logger.LogInformation($"{nameof(CreateLeadAsync)} {ApplicationConstants.METHOD_EXECUTED} - Lead created with ID: {lead.Id}");
             return new Response<CreateLeadResDto>
             {
                 IsSuccess = true,

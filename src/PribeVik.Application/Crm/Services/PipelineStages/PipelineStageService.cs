@@ -8,6 +8,7 @@ using PribeVik.Common.Models.Responses;
 using PribeVik.Domain.Entities.Crm;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
+using PribeVik.Domain.Constants;
 
 namespace PribeVik.Application.Crm.Services.PipelineStages;
 /// <summary>
@@ -28,7 +29,7 @@ public class PipelineStageService(IRepository<PipelineStage> stageRepository, Mi
         var stage = _mapper.Map<PipelineStage>(request);
         await _stageRepository.Add(stage);
 
-        _logger.LogInformation($"{nameof(CreatePipelineStageAsync)} {"Method Executed"} - Stage created with ID: {stage.Id}");
+        _logger.LogInformation($"{nameof(CreatePipelineStageAsync)} {ApplicationConstants.METHOD_EXECUTED} - Stage created with ID: {stage.Id}");
 
         return new Response<CreatePipelineStageResDto>
         {
