@@ -12,6 +12,7 @@ using Microsoft.Extensions.Logging;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using PribeVik.Domain.Constants;
 
 namespace PribeVik.Application.Esm.Services.Blocks
 {
@@ -74,7 +75,7 @@ namespace PribeVik.Application.Esm.Services.Blocks
             var block = _mapper.Map<Block>(request);
             await _blockRepository.Add(block);
 
-            _logger.LogInformation($"{nameof(CreateBlockAsync)} {"Method Executed"} - Block created with ID: {block.Id}");
+            _logger.LogInformation($"{nameof(CreateBlockAsync)} {ApplicationConstants.METHOD_EXECUTED} - Block created with ID: {block.Id}");
 
             return new Response<CreateBlockResDto>
             {

@@ -13,6 +13,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using PribeVik.Domain.Constants;
 
 namespace PribeVik.Application.Esm.Services.Bookings
 {
@@ -99,7 +100,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
             // success with no vouchers.
             await GenerateVouchersForBookingAsync(booking);
 
-            _logger.LogInformation($"{nameof(CreateBookingAsync)} {"Method Executed"} - Booking created with ID: {booking.Id}");
+            _logger.LogInformation($"{nameof(CreateBookingAsync)} {ApplicationConstants.METHOD_EXECUTED} - Booking created with ID: {booking.Id}");
 
             return new Response<CreateBookingResDto>
             {

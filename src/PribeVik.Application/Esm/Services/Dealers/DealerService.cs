@@ -12,6 +12,7 @@ using PribeVik.Common.Helpers;
 using PribeVik.Common.Models.Responses;
 using PribeVik.Domain.Entities.Esm;
 using PribeVik.Domain.Iam.Entities;
+using PribeVik.Domain.Constants;
 
 namespace PribeVik.Application.Esm.Services.Dealers;
 
@@ -128,7 +129,7 @@ public class DealerService(
             TenantId = tenantId
         };
         await _dealerUserRepository.Add(dealerUser);
-        _logger.LogInformation($"{nameof(CreateDealerAsync)} {"Method Executed"} - Dealer created with ID: {dealer.Id}");
+        _logger.LogInformation($"{nameof(CreateDealerAsync)} {ApplicationConstants.METHOD_EXECUTED} - Dealer created with ID: {dealer.Id}");
 
         var result = _mapper.Map<CreateDealerResDto>(dealer);
 
@@ -442,7 +443,7 @@ public class DealerService(
         // Only the dealer, its links and allocations are removed; the identity users stay.
         await _dealerRepository.Delete(dealer);
 
-        _logger.LogInformation($"{nameof(DeleteDealerAsync)} {"Method Executed"}");
+        _logger.LogInformation($"{nameof(DeleteDealerAsync)} {ApplicationConstants.METHOD_EXECUTED}");
 
         var apiResponse = new Response<bool>
         {

@@ -8,6 +8,7 @@ using PribeVik.Common.Models.Responses;
 using PribeVik.Domain.Entities.Esm;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
+using PribeVik.Domain.Constants;
 
 namespace PribeVik.Application.Esm.Services.PremiumRules;
 
@@ -42,7 +43,7 @@ public class PremiumRuleService : IPremiumRuleService
 
         // Logged and mapped after Add, so any Id assigned during Add is included in the log and
         // the result.
-        _logger.LogInformation($"{nameof(CreatePremiumRuleAsync)} {"Method Executed"} - Premium rule created with ID: {premiumRule.Id}");
+        _logger.LogInformation($"{nameof(CreatePremiumRuleAsync)} {ApplicationConstants.METHOD_EXECUTED} - Premium rule created with ID: {premiumRule.Id}");
 
         resModel.IsSuccess = true;
         resModel.Message = "Created Successfully";
