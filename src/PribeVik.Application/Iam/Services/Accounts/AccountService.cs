@@ -1267,7 +1267,7 @@ public class AccountService : IAccountService
             user.NormalizedUserName = _appSettings.DefaultUserEmail.ToUpper();
             user.EmailConfirmed = true;
             user.SecurityStamp = Guid.NewGuid().ToString();
-            ((BaseEntity)user).TenantId =tenantId;
+            user.TenantId =tenantId;
             var password = _appSettings.DefaultPassword;
             var result = await _identityService.CreateUserAsync(user, password);
 
@@ -1290,9 +1290,9 @@ public class AccountService : IAccountService
             user = await _identityService.FindByUserNameAsync(_appSettings.DefaultUserEmail,tenantId);
             user.FirstName = _appSettings.DefaultFirstName;
             user.LastName = _appSettings.DefaultLastName;
-            if (((BaseEntity)user).TenantId == 0)
+            if (user.TenantId == 0)
             {
-                ((BaseEntity)user).TenantId = tenantId;
+                user.TenantId = tenantId;
             }
             await _identityService.UpdateUserAsync(user);
         }
