@@ -25,9 +25,7 @@ public static class IamModuleServiceCollectionExtensions
         services.AddScoped<IRoleService, RoleService>();
         services.AddScoped<IRoleScreenPermissionService, RoleScreenPermissionService>();
         services.AddScoped<IAuditLogService, AuditLogService>();
-        // Fully qualified so this DashboardService resolves to the IAM dashboard type and no
-        // other.
-        services.AddScoped<IDashboardService, PribeVik.Application.Iam.Services.Dashboard.DashboardService>();
+        services.AddScoped<IDashboardService, DashboardService>();
         services.AddScoped<ITenantSwitchService, TenantSwitchService>();
         services.AddScoped<IExternalAuthService, ExternalAuthService>();
         return services;

@@ -29,20 +29,20 @@ public interface IIdentityService
     Task<bool> UpdateRoleAsync(long roleId, string newName);
     Task<bool> DeleteRoleAsync(Role role);
     Task<List<string>> GetRolesAsync(string roleName, long? tenantId = null);
-    Task<List<string>> GetUserRolesAsync(PribeVik.Domain.Iam.Entities.User user);
-    Task<PribeVik.Domain.Iam.Entities.Role> GetRoleAsync(string roleName, long tenantId);
+    Task<List<string>> GetUserRolesAsync(User user);
+    Task<Role> GetRoleAsync(string roleName, long tenantId);
     /// <summary>
     /// There are two overloads: lookup by name needs the tenant, and lookup by id does not.
     /// </summary>
-    Task<PribeVik.Domain.Iam.Entities.Role> GetRoleAsync(long roleId);
+    Task<Role> GetRoleAsync(long roleId);
 
     // User-role helpers
-    Task<IdentityResult> AddToRoleAsync(PribeVik.Domain.Iam.Entities.User user, long roleId);
-    Task<IdentityResult> RemoveFromRoleAsync(PribeVik.Domain.Iam.Entities.User user, long roleId);
+    Task<IdentityResult> AddToRoleAsync(User user, long roleId);
+    Task<IdentityResult> RemoveFromRoleAsync(User user, long roleId);
     /// <summary>
     /// Takes a full list of role ids, unlike the single-role add and remove methods above.
     /// </summary>
-    Task<IdentityResult> UpdateUserRolesAsync(PribeVik.Domain.Iam.Entities.User user, List<long> roleIds);
+    Task<IdentityResult> UpdateUserRolesAsync(User user, List<long> roleIds);
 
     #endregion
 }

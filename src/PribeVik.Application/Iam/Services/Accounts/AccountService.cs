@@ -949,7 +949,7 @@ public class AccountService : IAccountService
         };
 
         _logger.LogInformation(message: $"{nameof(GetUserLookupsAsync)} Method Executed");
-        return await System.Threading.Tasks.Task.FromResult(result);
+        return await Task.FromResult(result);
     }
 
     /// <summary>
@@ -1035,7 +1035,7 @@ public class AccountService : IAccountService
         };
 
         _logger.LogInformation(message: $"{nameof(ExportUsersAsync)} Method Executed");
-        return await System.Threading.Tasks.Task.FromResult(result);
+        return await Task.FromResult(result);
     }
 
     public async Task<Response<bool>> DeleteUser(long? userId)
