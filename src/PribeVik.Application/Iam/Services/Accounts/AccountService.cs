@@ -92,8 +92,7 @@ public class AccountService : IAccountService
         if(user==null)
         {
             _logger.LogInformation(message: $"{nameof(LoginAsync)} Method Executed User not found");
-            long tenantId = _currentUser.TenantId;
-            LogLoginAttempt(user, tenantId, false, "User not found");
+            LogLoginAttempt(user, _currentUser.TenantId, false, "User not found");
             return new Response<AuthenticationResponseDto>
             {
                 IsSuccess = false,
@@ -1820,8 +1819,7 @@ public class AccountService : IAccountService
                 _logger.LogWarning($"{nameof(MockUserByDomainAsync)} Unable to get domain from request");
                 return false;
             }
-            var requestHost = GetRequestHostFromOriginOrReferer(request) ?? request.Host.Host;
-            var domain = requestHost;
+            var domain = GetRequestHostFromOriginOrReferer(request) ?? request.Host.Host;
             if (string.IsNullOrEmpty(domain))
             {
                 _logger.LogWarning($"{nameof(MockUserByDomainAsync)} Unable to get domain from request");
