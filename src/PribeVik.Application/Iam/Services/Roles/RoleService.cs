@@ -140,10 +140,10 @@ public class RoleService : IRoleService
         _logger.LogInformation("ActivateDeactivateRole Method Running");
         long tenantId = _currentUserService.TenantId;
         // Returns null when no role with this Id exists in the tenant.
-        var rolesResult = await _roleRepository.TableNoTracking.FirstOrDefaultAsync(x => x.Id == Id && x.TenantId == tenantId);
-        if (rolesResult == null)
+        var role = await _roleRepository.TableNoTracking.FirstOrDefaultAsync(x => x.Id == Id && x.TenantId == tenantId);
+        if (role == null)
             return new Response<bool> { IsSuccess = false, Message = "Not Found", Result = false };
-        if (rolesResult.Name == EnumHelper.DescriptionAttr(RolesEnum.SuperAdmin))
+        if (role.Name == EnumHelper.DescriptionAttr(RolesEnum.SuperAdmin))
             return new Response<bool>
             {
                 IsSuccess = false,
@@ -151,14 +151,14 @@ public class RoleService : IRoleService
                 Result = false
             };
 
-        rolesResult.IsActive = !rolesResult.IsActive;
-        await _roleRepository.Update(rolesResult);
+        role.IsActive = !role.IsActive;
+        await _roleRepository.Update(role);
 
         _logger.LogInformation("ActivateDeactivateRole Method Executed");
         return new Response<bool>
         {
             IsSuccess = true,
-            Message = rolesResult.IsActive ? "Activated" : "Deactivated",
+            Message = role.IsActive ? "Activated" : "Deactivated",
             Result = true
         };
     }
