@@ -28,7 +28,7 @@ public class ModuleService : IModuleService
         _logger = logger;
         _mapper = mapper;
    }
-   public async Task<PribeVik.Common.Models.Responses.Response<CreateModuleResDto>> CreateModuleAsync(CreateModuleReqDto request)
+   public async Task<Response<CreateModuleResDto>> CreateModuleAsync(CreateModuleReqDto request)
    {
 
         _logger.LogInformation("CreateModuleAsync Method Running");
@@ -37,14 +37,14 @@ public class ModuleService : IModuleService
         Module module = _mapper.Map<Module>(request);
         await _moduleRepository.Add(module);
         _logger.LogInformation($"{nameof(CreateModuleAsync)} {ApplicationConstants.METHOD_EXECUTED} - Module created with ID: {module.Id}");
-        return new PribeVik.Common.Models.Responses.Response<CreateModuleResDto>
+        return new Response<CreateModuleResDto>
         {
             IsSuccess = true,
             Message = "Created Successfully",
             Result = _mapper.Map<CreateModuleResDto>(module)
         };
    }
-   public async Task<PribeVik.Common.Models.Responses.Response<GetModuleResDto>> GetModuleByIdAsync(long id)
+   public async Task<Response<GetModuleResDto>> GetModuleByIdAsync(long id)
    {
         _logger.LogInformation("GetModuleByIdAsync Method Running");
         // A no-tracking read is enough here because the entity is only mapped to a DTO and never
@@ -52,7 +52,7 @@ public class ModuleService : IModuleService
         var module = await _moduleRepository.TableNoTracking.FirstOrDefaultAsync(m => m.Id == id);
         if (module == null)
         {
-            return new PribeVik.Common.Models.Responses.Response<GetModuleResDto>
+            return new Response<GetModuleResDto>
             {
                 IsSuccess = false,
                 Message = "Not Found",
@@ -60,14 +60,14 @@ public class ModuleService : IModuleService
             };
         }
         var getModuleDto = _mapper.Map<GetModuleResDto>(module);
-        return new PribeVik.Common.Models.Responses.Response<GetModuleResDto>
+        return new Response<GetModuleResDto>
         {
             IsSuccess = true,
             Message = "Fectched Successfully",
             Result = getModuleDto
         };
    }
-   public async Task<PribeVik.Common.Models.Responses.Response<ResponseListDto<GetModuleListResDto>>> GetModulesAsync(GetModuleListReqDto request)
+   public async Task<Response<ResponseListDto<GetModuleListResDto>>> GetModulesAsync(GetModuleListReqDto request)
    {
       _logger.LogInformation("GetModulesAsync Method Running");
       List<GetModuleListResDto> items;
@@ -130,14 +130,14 @@ public class ModuleService : IModuleService
       // row, not just the rows on this page.
       result.PaginationInfo = PaginationHelper.CreatePaginationResponse(request.PageNumber, totalCount, request.PageSize, "");
       _logger.LogInformation("GetModulesAsync Method Executed");
-      return new PribeVik.Common.Models.Responses.Response<ResponseListDto<GetModuleListResDto>>
+      return new Response<ResponseListDto<GetModuleListResDto>>
       {
          IsSuccess = true,
          Message = "Fectched Successfully",
          Result = result
       };
    }
-   public async Task<PribeVik.Common.Models.Responses.Response<bool>> UpdateModuleAsync(long id, UpdateModuleReqDto request)
+   public async Task<Response<bool>> UpdateModuleAsync(long id, UpdateModuleReqDto request)
    {
         _logger.LogInformation("UpdateModuleAsync Method Running");
         // The entity is loaded without tracking and then mapped onto and passed to Update, so
@@ -145,7 +145,7 @@ public class ModuleService : IModuleService
         var module = await _moduleRepository.TableNoTracking.FirstOrDefaultAsync(m => m.Id == id);
         if (module == null)
         {
-            return new PribeVik.Common.Models.Responses.Response<bool>
+            return new Response<bool>
             {
                 IsSuccess = false,
                 Message = "Not Found",
@@ -157,21 +157,21 @@ public class ModuleService : IModuleService
         _mapper.Map(request, module);
         await _moduleRepository.Update(module);
         _logger.LogInformation("UpdateModuleAsync Method Executed");
-        return new PribeVik.Common.Models.Responses.Response<bool>
+        return new Response<bool>
         {
             IsSuccess = true,
             Message = "Updated Successfully",
             Result = true
         };
    }
-   public async Task<PribeVik.Common.Models.Responses.Response<bool>> DeleteModuleAsync(long id)
+   public async Task<Response<bool>> DeleteModuleAsync(long id)
    {
         _logger.LogInformation("DeleteModuleAsync Method Running");
         // The row is loaded first so a missing id returns "Not Found" instead of reaching Delete.
         var module = await _moduleRepository.TableNoTracking.FirstOrDefaultAsync(m => m.Id == id);
         if (module == null)
         {
-            return new PribeVik.Common.Models.Responses.Response<bool>
+            return new Response<bool>
             {
                 IsSuccess = false,
                 Message = "Not Found",
@@ -180,7 +180,7 @@ public class ModuleService : IModuleService
         }
         await _moduleRepository.Delete(module);
         _logger.LogInformation("DeleteModuleAsync Method Executed");
-        return new PribeVik.Common.Models.Responses.Response<bool>
+        return new Response<bool>
         {
             IsSuccess = true,
             Message = "Deleted Successfully",
