@@ -312,9 +312,9 @@ public class TenantConfigurationService : ITenantConfigurationService
         {
             try
             {
-                themeConfiguration.App = System.Text.Json.JsonSerializer.Deserialize<AppConfigDto>(
+                themeConfiguration.App = JsonSerializer.Deserialize<AppConfigDto>(
                     dto.AppConfig,
-                    new System.Text.Json.JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+                    new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
             }
             catch (Exception ex)
             {
@@ -326,9 +326,9 @@ public class TenantConfigurationService : ITenantConfigurationService
         {
             try
             {
-                themeConfiguration.Layout = System.Text.Json.JsonSerializer.Deserialize<LayoutConfigDto>(
+                themeConfiguration.Layout = JsonSerializer.Deserialize<LayoutConfigDto>(
                     dto.LayoutConfig,
-                    new System.Text.Json.JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+                    new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
             }
             catch (Exception ex)
             {

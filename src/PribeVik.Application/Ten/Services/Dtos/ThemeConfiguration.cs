@@ -101,10 +101,10 @@ namespace PribeVik.Application.Ten.Services.Dtos
         public bool? IsActive { get; set; }
 
         /// <summary>Created date</summary>
-        public System.DateTime? CreatedDate { get; set; }
+        public DateTime? CreatedDate { get; set; }
 
         /// <summary>Modified date</summary>
-        public System.DateTime? ModifiedDate { get; set; }
+        public DateTime? ModifiedDate { get; set; }
     }
 
     /// <summary>
@@ -137,6 +137,6 @@ namespace PribeVik.Application.Ten.Services.Dtos
         public string Message { get; set; }
 
         /// <summary>Errors</summary>
-        public System.Collections.Generic.List<string> Errors { get; set; }
+        public List<string> Errors { get; set; }
     }
 }
