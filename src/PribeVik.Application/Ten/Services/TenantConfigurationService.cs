@@ -278,10 +278,10 @@ public class TenantConfigurationService : ITenantConfigurationService
             .ToListAsync();
 
 
-        var dto = await _tenantThemeConfigurationRepository.TableNoTracking
+        var themeConfiguration = await _tenantThemeConfigurationRepository.TableNoTracking
             .FirstOrDefaultAsync(t => t.TenantId == tenant.Id && !t.IsDeleted);
 
-        GetTenantStartupInfoResponseDto themeConfiguration = new GetTenantStartupInfoResponseDto
+        GetTenantStartupInfoResponseDto startupInfo = new GetTenantStartupInfoResponseDto
         {
             TenantId = tenant.Id,
             TenantName = tenant.Name,
@@ -308,12 +308,12 @@ public class TenantConfigurationService : ITenantConfigurationService
             MaintenanceMessage = configuration.MaintenanceMessage
         };
 
-        if (dto != null && !string.IsNullOrWhiteSpace(dto.AppConfig))
+        if (themeConfiguration != null && !string.IsNullOrWhiteSpace(themeConfiguration.AppConfig))
         {
             try
             {
-                themeConfiguration.App = JsonSerializer.Deserialize<AppConfigDto>(
-                    dto.AppConfig,
+                startupInfo.App = JsonSerializer.Deserialize<AppConfigDto>(
+                    themeConfiguration.AppConfig,
                     new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
             }
             catch (Exception ex)
@@ -322,12 +322,12 @@ public class TenantConfigurationService : ITenantConfigurationService
             }
         }
 
-        if (dto != null && !string.IsNullOrWhiteSpace(dto.LayoutConfig))
+        if (themeConfiguration != null && !string.IsNullOrWhiteSpace(themeConfiguration.LayoutConfig))
         {
             try
             {
-                themeConfiguration.Layout = JsonSerializer.Deserialize<LayoutConfigDto>(
-                    dto.LayoutConfig,
+                startupInfo.Layout = JsonSerializer.Deserialize<LayoutConfigDto>(
+                    themeConfiguration.LayoutConfig,
                     new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
             }
             catch (Exception ex)
@@ -340,7 +340,7 @@ public class TenantConfigurationService : ITenantConfigurationService
         {
             IsSuccess = true,
             Message = "Fectched Successfully",
-            Result = themeConfiguration
+            Result = startupInfo
         };
     }
 
