@@ -99,7 +99,7 @@ namespace PribeVik.Application.Common.Services.Notifications
             {
                 var notification = new Notification
                 {
-                    UserId = (long)item,
+                    UserId = item,
                     Title = title,
                     Message = description,
                     Type = NotificationType,
