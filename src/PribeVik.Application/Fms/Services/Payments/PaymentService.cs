@@ -110,13 +110,13 @@ public class PaymentService : IPaymentService
             .WhereIf(!string.IsNullOrEmpty(request.Keyword), p => p.Name != null && p.Name.Contains(request.Keyword!))
             .WhereIf(request.IsActive != null, p => p.IsActive == request.IsActive!.Value)
             .WhereIf(request.IsCredit != null, p => p.IsCredit == request.IsCredit!.Value)
-            .WhereIf(request.PartyId != null, p => p.PartyId == (long)request.PartyId!.Value)
+            .WhereIf(request.PartyId != null, p => p.PartyId == request.PartyId!.Value)
             .WhereIf(request.PaymentDateFrom != null, p => p.PaymentDate >= request.PaymentDateFrom!.Value)
             .WhereIf(request.PaymentDateTo != null, p => p.PaymentDate <= request.PaymentDateTo!.Value)
             .WhereIf(request.AmountMin != null, p => p.Amount >= request.AmountMin!.Value)
             .WhereIf(request.AmountMax != null, p => p.Amount <= request.AmountMax!.Value)
-            .WhereIf(request.PaymentMethodId != null, p => p.PaymentMethodId == (long)request.PaymentMethodId!.Value)
-            .WhereIf(request.PaymentStatusId != null, p => p.PaymentStatusId == (long)request.PaymentStatusId!.Value)
+            .WhereIf(request.PaymentMethodId != null, p => p.PaymentMethodId == request.PaymentMethodId!.Value)
+            .WhereIf(request.PaymentStatusId != null, p => p.PaymentStatusId == request.PaymentStatusId!.Value)
             .WhereIf(request.CreatedFrom != null, p => p.CreatedDate >= request.CreatedFrom!.Value)
             .WhereIf(request.CreatedTo != null, p => p.CreatedDate <= request.CreatedTo!.Value);
 
