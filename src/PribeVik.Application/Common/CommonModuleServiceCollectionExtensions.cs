@@ -1,8 +1,10 @@
 using FluentValidation;
 using PribeVik.Application.Common.Interfaces;
+using PribeVik.Application.Common.Services.Audit;
 using PribeVik.Application.Common.Services.Documents;
 using PribeVik.Application.Common.Services.Notifications;
 using PribeVik.Common.HttpClient;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace PribeVik.Application.Common;
@@ -16,7 +18,7 @@ public static class CommonModuleServiceCollectionExtensions
     /// Registers the Common module services as scoped, so each request gets its own instances. The
     /// configuration argument is not read here.
     /// </summary>
-    public static IServiceCollection AddCommonModule(this IServiceCollection services, Microsoft.Extensions.Configuration.IConfiguration configuration)
+    public static IServiceCollection AddCommonModule(this IServiceCollection services, IConfiguration configuration)
     {
         services.AddScoped<IDocumentService, DocumentService>();
         
@@ -27,7 +29,7 @@ public static class CommonModuleServiceCollectionExtensions
         services.AddScoped<IBackgroundNotificationService, BackgroundNotificationService>();
         
         // Registrar AuditService
-        services.AddScoped<IAuditService, PribeVik.Application.Common.Services.Audit.AuditService>();
+        services.AddScoped<IAuditService, AuditService>();
         
         // Register HttpClient handler
         services.AddScoped<IClientHandler, ClientHandler>();

@@ -1,5 +1,6 @@
 using AutoMapper;
 using PribeVik.Application.Common.Services.Documents.Dto;
+using PribeVik.Domain.Entities.Core;
 
 namespace PribeVik.Application.Common.Mappings
 {
@@ -13,7 +14,7 @@ namespace PribeVik.Application.Common.Mappings
         public DocumentMappingProfile()
         {
             // Map CreateDocumentRequestDto to Document entity
-            CreateMap<CreateDocumentRequestDto, Domain.Entities.Core.Document>()
+            CreateMap<CreateDocumentRequestDto, Document>()
                 .ForMember(dest => dest.Id, opt => opt.MapFrom(src => src.Id)) // Handle generated Id for Update/Delete
                 .ForMember(dest => dest.ShortDescription, opt => opt.MapFrom(src => src.Description))
                 .ForMember(dest => dest.OriginalName, opt => opt.MapFrom(src => src.File != null ? src.File.FileName : null))
