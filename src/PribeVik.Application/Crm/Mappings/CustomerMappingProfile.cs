@@ -14,34 +14,34 @@ public class CustomerMappingProfile : Profile
     public CustomerMappingProfile()
     {
         // ========== Lead ==========
-        CreateMap<Application.Crm.Services.Leads.Dtos.CreateLeadReqDto, Domain.Entities.Crm.Lead>();
+        CreateMap<Application.Crm.Services.Leads.Dtos.CreateLeadReqDto, Lead>();
         // Update DTOs map onto an existing Lead the same way as create, so every matching member
         // of the DTO is copied over, including null values; the image URL is left to the upload.
-        CreateMap<Application.Crm.Services.Leads.Dtos.UpdateLeadReqDto, Domain.Entities.Crm.Lead>().ForMember(d => d.ProfileImageUrl, o => o.Ignore());
-        CreateMap<Domain.Entities.Crm.Lead, Application.Crm.Services.Leads.Dtos.CreateLeadResDto>();
-        CreateMap<Domain.Entities.Crm.Lead, Application.Crm.Services.Leads.Dtos.GetLeadResDto>();
-        CreateMap<Domain.Entities.Crm.Lead, Application.Crm.Services.Leads.Dtos.GetLeadListResDto>();
+        CreateMap<Application.Crm.Services.Leads.Dtos.UpdateLeadReqDto, Lead>().ForMember(d => d.ProfileImageUrl, o => o.Ignore());
+        CreateMap<Lead, Application.Crm.Services.Leads.Dtos.CreateLeadResDto>();
+        CreateMap<Lead, Application.Crm.Services.Leads.Dtos.GetLeadResDto>();
+        CreateMap<Lead, Application.Crm.Services.Leads.Dtos.GetLeadListResDto>();
 
         // ========== Pipeline ==========
-        CreateMap<Application.Crm.Services.Pipelines.Dtos.CreatePipelineReqDto, Domain.Entities.Crm.Pipeline>();
-        CreateMap<Application.Crm.Services.Pipelines.Dtos.UpdatePipelineReqDto, Domain.Entities.Crm.Pipeline>();
-        CreateMap<Domain.Entities.Crm.Pipeline, Application.Crm.Services.Pipelines.Dtos.CreatePipelineResDto>();
-        CreateMap<Domain.Entities.Crm.Pipeline, Application.Crm.Services.Pipelines.Dtos.GetPipelineResDto>();
-        CreateMap<Domain.Entities.Crm.Pipeline, Application.Crm.Services.Pipelines.Dtos.GetPipelineListResDto>();
+        CreateMap<Application.Crm.Services.Pipelines.Dtos.CreatePipelineReqDto, Pipeline>();
+        CreateMap<Application.Crm.Services.Pipelines.Dtos.UpdatePipelineReqDto, Pipeline>();
+        CreateMap<Pipeline, Application.Crm.Services.Pipelines.Dtos.CreatePipelineResDto>();
+        CreateMap<Pipeline, Application.Crm.Services.Pipelines.Dtos.GetPipelineResDto>();
+        CreateMap<Pipeline, Application.Crm.Services.Pipelines.Dtos.GetPipelineListResDto>();
 
         // ========== PipelineStage ==========
-        CreateMap<Application.Crm.Services.PipelineStages.Dtos.CreatePipelineStageReqDto, Domain.Entities.Crm.PipelineStage>();
-        CreateMap<Application.Crm.Services.PipelineStages.Dtos.UpdatePipelineStageReqDto, Domain.Entities.Crm.PipelineStage>();
-        CreateMap<Domain.Entities.Crm.PipelineStage, Application.Crm.Services.PipelineStages.Dtos.CreatePipelineStageResDto>();
-        CreateMap<Domain.Entities.Crm.PipelineStage, Application.Crm.Services.PipelineStages.Dtos.GetPipelineStageResDto>();
-        CreateMap<Domain.Entities.Crm.PipelineStage, Application.Crm.Services.PipelineStages.Dtos.GetPipelineStageListResDto>();
+        CreateMap<Application.Crm.Services.PipelineStages.Dtos.CreatePipelineStageReqDto, PipelineStage>();
+        CreateMap<Application.Crm.Services.PipelineStages.Dtos.UpdatePipelineStageReqDto, PipelineStage>();
+        CreateMap<PipelineStage, Application.Crm.Services.PipelineStages.Dtos.CreatePipelineStageResDto>();
+        CreateMap<PipelineStage, Application.Crm.Services.PipelineStages.Dtos.GetPipelineStageResDto>();
+        CreateMap<PipelineStage, Application.Crm.Services.PipelineStages.Dtos.GetPipelineStageListResDto>();
 
         // ========== Opportunity ==========
-        CreateMap<Application.Crm.Services.Opportunities.Dtos.CreateOpportunityReqDto, Domain.Entities.Crm.Opportunity>();
-        CreateMap<Application.Crm.Services.Opportunities.Dtos.UpdateOpportunityReqDto, Domain.Entities.Crm.Opportunity>();
-        CreateMap<Domain.Entities.Crm.Opportunity, Application.Crm.Services.Opportunities.Dtos.CreateOpportunityResDto>();
-        CreateMap<Domain.Entities.Crm.Opportunity, Application.Crm.Services.Opportunities.Dtos.GetOpportunityResDto>();
-        CreateMap<Domain.Entities.Crm.Opportunity, Application.Crm.Services.Opportunities.Dtos.GetOpportunityListResDto>();
+        CreateMap<Application.Crm.Services.Opportunities.Dtos.CreateOpportunityReqDto, Opportunity>();
+        CreateMap<Application.Crm.Services.Opportunities.Dtos.UpdateOpportunityReqDto, Opportunity>();
+        CreateMap<Opportunity, Application.Crm.Services.Opportunities.Dtos.CreateOpportunityResDto>();
+        CreateMap<Opportunity, Application.Crm.Services.Opportunities.Dtos.GetOpportunityResDto>();
+        CreateMap<Opportunity, Application.Crm.Services.Opportunities.Dtos.GetOpportunityListResDto>();
 
         // ========== Customer ==========
         CreateMap<CreateCustomerReqDto, Customer>();
