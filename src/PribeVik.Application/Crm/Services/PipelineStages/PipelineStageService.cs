@@ -16,10 +16,10 @@ namespace PribeVik.Application.Crm.Services.PipelineStages;
 /// IsSuccess and Message, and a missing row is reported as a failed response rather than an
 /// exception.
 /// </summary>
-public class PipelineStageService(IRepository<PipelineStage> stageRepository, Microsoft.Extensions.Logging.ILogger<PipelineStageService> logger, IMapper mapper) : IPipelineStageService
+public class PipelineStageService(IRepository<PipelineStage> stageRepository, ILogger<PipelineStageService> logger, IMapper mapper) : IPipelineStageService
 {
     private readonly IRepository<PipelineStage> _stageRepository = stageRepository;
-    private readonly Microsoft.Extensions.Logging.ILogger<PipelineStageService> _logger = logger;
+    private readonly ILogger<PipelineStageService> _logger = logger;
     private readonly IMapper _mapper = mapper;
 
     public async Task<Response<CreatePipelineStageResDto>> CreatePipelineStageAsync(CreatePipelineStageReqDto request)
