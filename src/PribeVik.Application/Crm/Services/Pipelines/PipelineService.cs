@@ -48,9 +48,9 @@ public class PipelineService : IPipelineService
     public async Task<Response<GetPipelineResDto?>> GetPipelineByIdAsync(long id)
     {
         _logger.LogInformation("GetPipelineByIdAsync Method Running");
-        var response = await _pipelineRepository.TableNoTracking
+        var pipeline = await _pipelineRepository.TableNoTracking
             .FirstOrDefaultAsync(p => p.Id == id);
-        if (response is null)
+        if (pipeline is null)
         {
             return new Response<GetPipelineResDto?>
             {
@@ -65,7 +65,7 @@ public class PipelineService : IPipelineService
             {
                 IsSuccess = true,
                 Message = "Fectched Successfully",
-                Result = _mapper.Map<GetPipelineResDto>(response),
+                Result = _mapper.Map<GetPipelineResDto>(pipeline),
             };
         }
     }
@@ -97,7 +97,7 @@ public class PipelineService : IPipelineService
         query = query.OrderByIf(!string.IsNullOrEmpty(request.SortBy), request.SortBy!, !request.SortOrder);
         // Projects in the query so only the listed columns are read instead of loading whole
         // entities.
-        var pipeline = await query
+        var pipelines = await query
             .PageBy(request.PageNumber, request.PageSize)
             .Select(p => new GetPipelineListResDto
             {
@@ -119,7 +119,7 @@ public class PipelineService : IPipelineService
             Message = "Fectched Successfully",
             Result = new ResponseListDto<GetPipelineListResDto?>
             {
-                Items = pipeline,
+                Items = pipelines,
                 PaginationInfo = PaginationHelper.CreatePaginationResponse(request.PageNumber, count, request.PageSize)
             },
         };
