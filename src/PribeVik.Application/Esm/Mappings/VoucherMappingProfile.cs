@@ -1,5 +1,6 @@
 using AutoMapper;
 using PribeVik.Application.Esm.Services.Vouchers.Dtos;
+using PribeVik.Common.Enums;
 using PribeVik.Domain.Entities.Esm;
 
 namespace PribeVik.Application.Esm.Mappings;
@@ -15,7 +16,7 @@ public class VoucherMappingProfile : Profile
         // IsPaid is a case-insensitive substring test on the status name, so any name containing
         // "Paid" (but not "Unpaid") or "Cleared" counts as paid. A missing status or a null name gives false, and the
         // checks stop before Contains runs. The discount is filled only when a request is linked
-        // and its Status casts to 1; otherwise it is null. Its applied date comes from the
+        // and its Status is Approved; otherwise it is null. Its applied date comes from the
         // voucher, not from the request.
         CreateMap<Voucher, GetVoucherListResDto>()
             .ForMember(d => d.VoucherTypeName, o =>
@@ -30,7 +31,7 @@ public class VoucherMappingProfile : Profile
             .ForMember(d => d.BookingNo, o =>
                 o.MapFrom(s => s.Booking != null ? s.Booking.BookingNo : null))
             .ForMember(d => d.PlotFileDiscount, o =>
-                o.MapFrom(s => s.PlotFileDiscountRequest != null && (int)s.PlotFileDiscountRequest.Status == 1
+                o.MapFrom(s => s.PlotFileDiscountRequest != null && s.PlotFileDiscountRequest.Status == ApprovalRequestStatus.Approved
                     ? new VoucherPlotFileDiscountDto
                     {
                         PlotFileDiscountRequestId = s.PlotFileDiscountRequest.Id,
@@ -55,7 +56,7 @@ public class VoucherMappingProfile : Profile
             .ForMember(d => d.BookingNo, o =>
                 o.MapFrom(s => s.Booking != null ? s.Booking.BookingNo : null))
             .ForMember(d => d.PlotFileDiscount, o =>
-                o.MapFrom(s => s.PlotFileDiscountRequest != null && (int)s.PlotFileDiscountRequest.Status == 1
+                o.MapFrom(s => s.PlotFileDiscountRequest != null && s.PlotFileDiscountRequest.Status == ApprovalRequestStatus.Approved
                     ? new VoucherPlotFileDiscountDto
                     {
                         PlotFileDiscountRequestId = s.PlotFileDiscountRequest.Id,
