@@ -143,7 +143,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
             dto.PaymentPlanName = booking.PaymentPlan?.Name;
             // This uses the same role-id ordering as MapBookingToListDto, so owners appear in the
             // same order in detail and list views.
-            dto.Customers = (booking.Ownerships ?? new System.Collections.Generic.List<BookingOwnership>())
+            dto.Customers = (booking.Ownerships ?? new List<BookingOwnership>())
                 .OrderBy(o => o.OwnershipRoleId)
                 .Select(o => new BookingCustomerOwnershipDto
                 {
@@ -382,13 +382,13 @@ namespace PribeVik.Application.Esm.Services.Bookings
             var paymentPlan = dto.PaymentPlanDetails;
 
             // Build customer names (one-to-many), concatenated for report
-            var customerDetails = (dto.Customers ?? new System.Collections.Generic.List<BookingCustomerOwnershipDto>())
+            var customerDetails = (dto.Customers ?? new List<BookingCustomerOwnershipDto>())
                 .Select((c, i) => $"{i + 1}. {c.CustomerName ?? "—"} | CNIC: {c.CNIC ?? "—"} | {c.OwnershipRoleName ?? "—"} | Share: {c.SharePct}%");
             // The text is null rather than an empty string when there are no customers.
             var customerDetailsText = customerDetails.Any() ? string.Join(Environment.NewLine, customerDetails) : null;
 
             // Build voucher details summary, one voucher per line
-            var voucherDetails = (dto.Vouchers ?? new System.Collections.Generic.List<BookingVoucherItemDto>())
+            var voucherDetails = (dto.Vouchers ?? new List<BookingVoucherItemDto>())
                 .OrderBy(v => v.SeqNo ?? int.MaxValue)
                 .ThenBy(v => v.DueDate)
                 .Select(v => $"{v.VoucherNo} | {v.DueDate:yyyy-MM-dd} | {v.Amount:N0} | {v.VoucherStatusName ?? "—"}");
@@ -452,7 +452,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
                 CreatedDate = booking.CreatedDate
             };
 
-            var reportItems = new System.Collections.Generic.List<BookingDetailFormReportDto> { detailFormDto };
+            var reportItems = new List<BookingDetailFormReportDto> { detailFormDto };
 
             // This uses the same normalisation as the listing report: null means PDF, and case and
             // surrounding spaces are ignored.
@@ -539,7 +539,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
             };
         }
 
-        public async Task<Response<bool>> UpdateOwnershipsAsync(long bookingId, System.Collections.Generic.IList<long> customerIds)
+        public async Task<Response<bool>> UpdateOwnershipsAsync(long bookingId, IList<long> customerIds)
         {
             var booking = await _bookingRepository.TableNoTracking.FirstOrDefaultAsync(b => b.Id == bookingId);
             if (booking == null)
@@ -578,7 +578,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
         /// Equal share per owner (100/n). If no customers or roles missing, does nothing.
         /// When bookingId already has ownerships, delete existing then insert
         /// </summary>
-        private async Task AddOrReplaceOwnershipsAsync(long bookingId, System.Collections.Generic.IList<long>? customerIds)
+        private async Task AddOrReplaceOwnershipsAsync(long bookingId, IList<long>? customerIds)
         {
             // Returning here, before the delete below, means a null or empty list leaves existing
             // ownerships untouched rather than clearing them.
@@ -610,7 +610,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
             // Equal share: 100 / n (round to 2 decimals; for remainder, add to last)
             decimal baseShare = Math.Round(new decimal(100) / totalOwners, 2);
 
-            var ownerships = new System.Collections.Generic.List<BookingOwnership>();
+            var ownerships = new List<BookingOwnership>();
             for (var i = 0; i < totalOwners; i++)
             {
                 var share = i < totalOwners - 1
@@ -680,7 +680,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
             // installment due dates are counted from it. The issue date is today's UTC date with
             // the time stripped.
             var downPaymentDueDate = booking.InstallmentStartDate.Date;
-            var vouchers = new System.Collections.Generic.List<Voucher>();
+            var vouchers = new List<Voucher>();
             var seqNo = 1;
 
             // 1. Down payment voucher
@@ -702,7 +702,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
             if (totalInstallments > 0 && remaining > 0)
             {
                 var rawPerInstallment = remaining / totalInstallments;
-                var amounts = new System.Collections.Generic.List<decimal>();
+                var amounts = new List<decimal>();
                 for (var i = 0; i < totalInstallments; i++)
                 {
                     // Every installment gets the same value: the even share rounded to the nearest
@@ -784,7 +784,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
         /// </summary>
         private static GetBookingListResDto MapBookingToListDto(Booking b)
         {
-            var vouchers = (b.Vouchers ?? new System.Collections.Generic.List<Voucher>())
+            var vouchers = (b.Vouchers ?? new List<Voucher>())
                 .OrderBy(v => v.SeqNo ?? int.MaxValue)
                 .ThenBy(v => v.DueDate)
                 .Select(v => new BookingVoucherItemDto
@@ -798,9 +798,9 @@ namespace PribeVik.Application.Esm.Services.Bookings
                     Penalty = v.Penalty,
                     VoucherStatusId = v.VoucherStatusId,
                     VoucherStatusName = v.VoucherStatus?.Name ?? string.Empty,
-                    IsPaid = ((v.VoucherStatus?.Name ?? string.Empty).Contains("Paid", System.StringComparison.OrdinalIgnoreCase) &&
-                              !(v.VoucherStatus?.Name ?? string.Empty).Contains("Unpaid", System.StringComparison.OrdinalIgnoreCase)) ||
-                             (v.VoucherStatus?.Name ?? string.Empty).Contains("Cleared", System.StringComparison.OrdinalIgnoreCase)
+                    IsPaid = ((v.VoucherStatus?.Name ?? string.Empty).Contains("Paid", StringComparison.OrdinalIgnoreCase) &&
+                              !(v.VoucherStatus?.Name ?? string.Empty).Contains("Unpaid", StringComparison.OrdinalIgnoreCase)) ||
+                             (v.VoucherStatus?.Name ?? string.Empty).Contains("Cleared", StringComparison.OrdinalIgnoreCase)
                 })
                 .ToList();
 
@@ -815,7 +815,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
             // Ownerships are ordered by role id, and the single Customer column shows the first
             // one. Which role that is depends on the stored role ids, and equal ids keep their
             // loaded order.
-            var ownerships = (b.Ownerships ?? new System.Collections.Generic.List<Domain.Entities.Esm.BookingOwnership>()).OrderBy(o => o.OwnershipRoleId).ToList();
+            var ownerships = (b.Ownerships ?? new List<BookingOwnership>()).OrderBy(o => o.OwnershipRoleId).ToList();
             var firstOwnership = ownerships.FirstOrDefault();
 
             var plotFileDetail = b.PlotFile != null ? MapPlotFileDetail(b.PlotFile) : null;
@@ -910,11 +910,11 @@ namespace PribeVik.Application.Esm.Services.Bookings
             };
         }
 
-        private static BookingPlotFileDetailDto? MapPlotFileDetail(Domain.Entities.Esm.PlotFile pf)
+        private static BookingPlotFileDetailDto? MapPlotFileDetail(PlotFile pf)
         {
             if (pf == null) return null;
             var pricing = MapPlotFilePricing(pf);
-            var attachedFeatures = (pf.PlotFeatures ?? new System.Collections.Generic.List<Domain.Entities.Esm.PlotFeatures>())
+            var attachedFeatures = (pf.PlotFeatures ?? new List<PlotFeatures>())
                 .Where(f => f.FeatureType != null)
                 .Select(f => new PlotFileFeatureTypeItemDto { Id = f.FeatureType!.Id, Code = f.FeatureType.Code, Name = f.FeatureType.Name })
                 .ToList();
@@ -934,7 +934,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
             };
         }
 
-        private static PlotFileListPricingDto MapPlotFilePricing(Domain.Entities.Esm.PlotFile s)
+        private static PlotFileListPricingDto MapPlotFilePricing(PlotFile s)
         {
             var basePriceRule = s.BasePriceRule;
             // The base price comes from the plot's own BasePriceRule. Failing that, it comes from
@@ -942,7 +942,7 @@ namespace PribeVik.Application.Esm.Services.Bookings
             // 0.
             var basePrice = basePriceRule?.BasePrice ??
                 s.PlotSize?.BasePriceRules?.FirstOrDefault(r => r.IsActive && r.PlotUseTypeId == s.PlotUseTypeId)?.BasePrice ?? 0;
-            var featurePrices = new System.Collections.Generic.List<PlotFeaturePriceItemDto>();
+            var featurePrices = new List<PlotFeaturePriceItemDto>();
             if (s.PlotFeatures != null)
             {
                 foreach (var pf in s.PlotFeatures)
