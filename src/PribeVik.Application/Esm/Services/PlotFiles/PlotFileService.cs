@@ -778,10 +778,10 @@ private async Task<string?> ValidatePlotFileIdsForReserveReleaseAsync(IList<long
         return $"One or more plot file IDs were not found: {string.Join(", ", missingIds)}.";
     }
 
-    var withBookingIds = plotFiles.Where(p => p.Booking != null).ToList();
-    if (withBookingIds.Count > 0)
+    var plotFilesWithBooking = plotFiles.Where(p => p.Booking != null).ToList();
+    if (plotFilesWithBooking.Count > 0)
     {
-        var ids = string.Join(", ", withBookingIds.Select(p => p.Id));
+        var ids = string.Join(", ", plotFilesWithBooking.Select(p => p.Id));
         return $"One or more plot files have an associated booking and cannot be {operation}d. Plot file ID(s): {ids}.";
     }
 
