@@ -608,14 +608,14 @@ namespace PribeVik.Application.Esm.Services.Bookings
 
             var totalOwners = customerIds.Count;
             // Equal share: 100 / n (round to 2 decimals; for remainder, add to last)
-            decimal baseShare = Math.Round(new decimal(100) / totalOwners, 2);
+            decimal baseShare = Math.Round(100m / totalOwners, 2);
 
             var ownerships = new List<BookingOwnership>();
             for (var i = 0; i < totalOwners; i++)
             {
                 var share = i < totalOwners - 1
                     ? baseShare
-                    : new decimal(100) - (baseShare * (totalOwners - 1));
+                    : 100m - (baseShare * (totalOwners - 1));
                 // The first id in customerIds becomes Primary and all others become Joint, so the
                 // caller's order decides the primary owner. Duplicate ids are not merged; each
                 // gets its own row and share.
