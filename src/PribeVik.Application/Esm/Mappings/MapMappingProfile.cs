@@ -13,19 +13,19 @@ namespace PribeVik.Application.Esm.Mappings
         public MapMappingProfile()
         {
             // Request DTO to Entity mapping (for Create)
-            CreateMap<CreateMapReqDto, Domain.Entities.Esm.Map>();
+            CreateMap<CreateMapReqDto, Map>();
 
             // Request DTO to Entity mapping (for Update)
-            CreateMap<UpdateMapReqDto, Domain.Entities.Esm.Map>();
+            CreateMap<UpdateMapReqDto, Map>();
 
             // Entity to Response DTO mapping
-            CreateMap<Domain.Entities.Esm.Map, CreateMapResDto>();
+            CreateMap<Map, CreateMapResDto>();
 
             // Entity to Response DTO mapping (for Get)
-            CreateMap<Domain.Entities.Esm.Map, GetMapResDto>();
+            CreateMap<Map, GetMapResDto>();
 
             // Entity to Response DTO mapping (for Get List)
-            CreateMap<Domain.Entities.Esm.Map, GetMapListResDto>();
+            CreateMap<Map, GetMapListResDto>();
         }
     }
 }
