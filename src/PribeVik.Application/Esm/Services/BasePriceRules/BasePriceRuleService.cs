@@ -92,18 +92,18 @@ namespace PribeVik.Application.Esm.Services.BasePriceRules
             }
 
             // If not found, create new one
-            var resultDto = _mapper.Map<BasePriceRule>(request);
+            var basePriceRule = _mapper.Map<BasePriceRule>(request);
             // A new rule is added only when no rule with this size, use type and price exists;
             // when the request is inactive, this is a new inactive row, and the active rules stay
             // as they are.
-            await _basePriceRuleRepository.Add(resultDto);
+            await _basePriceRuleRepository.Add(basePriceRule);
 
-            _logger.LogInformation($"{nameof(CreateBasePriceRuleAsync)} Method Executed - Base price rule created with ID: {resultDto.Id}");
+            _logger.LogInformation($"{nameof(CreateBasePriceRuleAsync)} Method Executed - Base price rule created with ID: {basePriceRule.Id}");
             return new Response<CreateBasePriceRuleResDto>
             {
                 IsSuccess = true,
                 Message = "Created Successfully",
-                Result = _mapper.Map<CreateBasePriceRuleResDto>(resultDto)
+                Result = _mapper.Map<CreateBasePriceRuleResDto>(basePriceRule)
             };
         }
 

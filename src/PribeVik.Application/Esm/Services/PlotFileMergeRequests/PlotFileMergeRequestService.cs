@@ -259,10 +259,10 @@ namespace PribeVik.Application.Esm.Services.PlotFileMergeRequests
                 .ToListAsync();
 
             // Move paid vouchers to the target booking
-            foreach (var eoi in paidVouchers)
+            foreach (var voucher in paidVouchers)
             {
-                eoi.BookingId = bookingTo.Id;
-                await _voucherRepository.Update(eoi);
+                voucher.BookingId = bookingTo.Id;
+                await _voucherRepository.Update(voucher);
             }
 
             // Delete unpaid vouchers from the source booking
