@@ -59,8 +59,8 @@ namespace PribeVik.Application.Esm.Services.Blocks
 
             // The duplicate checks and the insert are separate queries, so two concurrent requests
             // with the same code or name can both pass them.
-            var existingBlockName = await _blockRepository.TableNoTracking.AnyAsync(b => b.Name == request.Name);
-            if (existingBlockName)
+            var blockNameExists = await _blockRepository.TableNoTracking.AnyAsync(b => b.Name == request.Name);
+            if (blockNameExists)
             {
                 return new Response<CreateBlockResDto>
                 {

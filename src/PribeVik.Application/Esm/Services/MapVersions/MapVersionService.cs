@@ -44,10 +44,10 @@ public class MapVersionService : IMapVersionService
         _logger.LogInformation($"{nameof(CreateMapVersionAsync)} Method Running");
 
         // Validate MapId exists
-        var mapExists = await _mapRepository.TableNoTracking
+        var map = await _mapRepository.TableNoTracking
             .FirstOrDefaultAsync(m => m.Id == request.MapId);
         
-        if (mapExists == null)
+        if (map == null)
         {
             return new Response<CreateMapVersionResDto>
             {
@@ -221,10 +221,10 @@ public class MapVersionService : IMapVersionService
         }
 
         // Validate MapId exists
-        var mapExists = await _mapRepository.TableNoTracking
+        var map = await _mapRepository.TableNoTracking
             .FirstOrDefaultAsync(m => m.Id == request.MapId);
         
-        if (mapExists == null)
+        if (map == null)
         {
             return new Response<bool>
             {
