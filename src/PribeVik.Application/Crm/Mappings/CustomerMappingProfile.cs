@@ -1,6 +1,10 @@
 using System;
 using AutoMapper;
 using PribeVik.Application.Crm.Services.Customers.Dtos;
+using PribeVik.Application.Crm.Services.Leads.Dtos;
+using PribeVik.Application.Crm.Services.Opportunities.Dtos;
+using PribeVik.Application.Crm.Services.PipelineStages.Dtos;
+using PribeVik.Application.Crm.Services.Pipelines.Dtos;
 using PribeVik.Domain.Entities.Crm;
 
 namespace PribeVik.Application.Crm.Mappings;
@@ -14,34 +18,34 @@ public class CustomerMappingProfile : Profile
     public CustomerMappingProfile()
     {
         // ========== Lead ==========
-        CreateMap<Application.Crm.Services.Leads.Dtos.CreateLeadReqDto, Lead>();
+        CreateMap<CreateLeadReqDto, Lead>();
         // Update DTOs map onto an existing Lead the same way as create, so every matching member
         // of the DTO is copied over, including null values; the image URL is left to the upload.
-        CreateMap<Application.Crm.Services.Leads.Dtos.UpdateLeadReqDto, Lead>().ForMember(d => d.ProfileImageUrl, o => o.Ignore());
-        CreateMap<Lead, Application.Crm.Services.Leads.Dtos.CreateLeadResDto>();
-        CreateMap<Lead, Application.Crm.Services.Leads.Dtos.GetLeadResDto>();
-        CreateMap<Lead, Application.Crm.Services.Leads.Dtos.GetLeadListResDto>();
+        CreateMap<UpdateLeadReqDto, Lead>().ForMember(d => d.ProfileImageUrl, o => o.Ignore());
+        CreateMap<Lead, CreateLeadResDto>();
+        CreateMap<Lead, GetLeadResDto>();
+        CreateMap<Lead, GetLeadListResDto>();
 
         // ========== Pipeline ==========
-        CreateMap<Application.Crm.Services.Pipelines.Dtos.CreatePipelineReqDto, Pipeline>();
-        CreateMap<Application.Crm.Services.Pipelines.Dtos.UpdatePipelineReqDto, Pipeline>();
-        CreateMap<Pipeline, Application.Crm.Services.Pipelines.Dtos.CreatePipelineResDto>();
-        CreateMap<Pipeline, Application.Crm.Services.Pipelines.Dtos.GetPipelineResDto>();
-        CreateMap<Pipeline, Application.Crm.Services.Pipelines.Dtos.GetPipelineListResDto>();
+        CreateMap<CreatePipelineReqDto, Pipeline>();
+        CreateMap<UpdatePipelineReqDto, Pipeline>();
+        CreateMap<Pipeline, CreatePipelineResDto>();
+        CreateMap<Pipeline, GetPipelineResDto>();
+        CreateMap<Pipeline, GetPipelineListResDto>();
 
         // ========== PipelineStage ==========
-        CreateMap<Application.Crm.Services.PipelineStages.Dtos.CreatePipelineStageReqDto, PipelineStage>();
-        CreateMap<Application.Crm.Services.PipelineStages.Dtos.UpdatePipelineStageReqDto, PipelineStage>();
-        CreateMap<PipelineStage, Application.Crm.Services.PipelineStages.Dtos.CreatePipelineStageResDto>();
-        CreateMap<PipelineStage, Application.Crm.Services.PipelineStages.Dtos.GetPipelineStageResDto>();
-        CreateMap<PipelineStage, Application.Crm.Services.PipelineStages.Dtos.GetPipelineStageListResDto>();
+        CreateMap<CreatePipelineStageReqDto, PipelineStage>();
+        CreateMap<UpdatePipelineStageReqDto, PipelineStage>();
+        CreateMap<PipelineStage, CreatePipelineStageResDto>();
+        CreateMap<PipelineStage, GetPipelineStageResDto>();
+        CreateMap<PipelineStage, GetPipelineStageListResDto>();
 
         // ========== Opportunity ==========
-        CreateMap<Application.Crm.Services.Opportunities.Dtos.CreateOpportunityReqDto, Opportunity>();
-        CreateMap<Application.Crm.Services.Opportunities.Dtos.UpdateOpportunityReqDto, Opportunity>();
-        CreateMap<Opportunity, Application.Crm.Services.Opportunities.Dtos.CreateOpportunityResDto>();
-        CreateMap<Opportunity, Application.Crm.Services.Opportunities.Dtos.GetOpportunityResDto>();
-        CreateMap<Opportunity, Application.Crm.Services.Opportunities.Dtos.GetOpportunityListResDto>();
+        CreateMap<CreateOpportunityReqDto, Opportunity>();
+        CreateMap<UpdateOpportunityReqDto, Opportunity>();
+        CreateMap<Opportunity, CreateOpportunityResDto>();
+        CreateMap<Opportunity, GetOpportunityResDto>();
+        CreateMap<Opportunity, GetOpportunityListResDto>();
 
         // ========== Customer ==========
         CreateMap<CreateCustomerReqDto, Customer>();
